@@ -1,0 +1,125 @@
+using System;
+using System.Threading.Tasks;
+
+using Microsoft.AspNetCore.Mvc;
+
+using Newtonsoft.Json;
+
+using SolsticeRestApi.Models;
+
+namespace SolsticeRestApi.Controllers
+{
+	/// <summary>
+	/// Every action forwards to the manager; a non-200 result from the manager becomes a
+	/// ReportFailure response rather than a success.
+	/// </summary>
+	[Route("api/AssetGroup")]
+	public class AssetGroupController : SolsticeController
+	{
+		[HttpGet]
+		public IActionResult GetAssetGroups([FromHeader(Name = "SessionId")] string sessionId)
+		{
+			return SendRequestToManager(sessionId, "GET /api/AssetGroup", null, true);
+		}
+
+		[HttpPost]
+		public IActionResult PostAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupPostPackage assetGroupPackage)
+		{
+			// The package itself is dereferenced before the null check in SendRequestToManager, so
+			// a missing body throws here and is turned into a 500 by the framework rather than a
+			// 400.
+			return SendRequestToManager(sessionId, "POST /api/AssetGroup", assetGroupPackage.AssetGroupInfo, true);
+		}
+
+		[HttpPut]
+		public IActionResult PutAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupPutPackage assetGroupPackage)
+		{
+			return SendRequestToManager(sessionId, "PUT /api/AssetGroup", assetGroupPackage.AssetGroupInfo, true);
+		}
+
+        [HttpPut("Assign")]
+        public IActionResult AssignAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupAssignPackage assetAssignPackage)
+		{
+			return SendRequestToManager(sessionId, "PUT /api/AssetGroup/Assign", assetAssignPackage.AssignGroupInfo, true);
+		}
+
+		[HttpDelete]
+		public IActionResult DeleteAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupDeletePackage assetGroupPackage)
+		{
+			return SendRequestToManager(sessionId, "DELETE /api/AssetGroup", assetGroupPackage.AssetGroupInfo, true);
+		}
+
+
+		/// <summary>
+		/// allowNullModel defaults to false, but every caller passes true, so the "forgot data"
+		/// branch is never taken from this class.
+		/// </summary>
+		private IActionResult SendRequestToManager(string sessionId, string apiCommand, object model, bool allowNullModel = false)
+		{
+			try
+			{
+				// handle missing session cookie
+				if (!Guid.TryParseExact(sessionId, "D", out Guid loginToken) || loginToken == Guid.Empty)
+					return BadRequest("forgot session cookie");
+
+				// we should have a model, so return 400 for this problem any commands that need a model just do not allow null models
+				if (model == null && !allowNullModel)
+					return BadRequest("forgot data");
+
+				// Blocking on .Result keeps the action synchronous; any exception from the task
+				// surfaces wrapped and lands in the 500 catch below.
+				ManagerDoWorkResult tuple = AskManagerToWork(loginToken, apiCommand, model).Result;
+
+				// A default result from AskManagerToWork has Succeeded false and Code 0, so a
+				// manager failure reaches ReportFailure with code 0 instead of 500.
+				if (tuple.Succeeded == true)
+					return Ok(tuple.Data);
+				else
+					return ReportFailure(tuple.Values, tuple.Code, tuple.Data);
+			}
+			catch (Exception Ex)
+			{
+				// Undefined Server Error -- 500 error
+				return StatusCode(500);
+			}
+		}
+
+		private async Task<ManagerDoWorkResult> AskManagerToWork(Guid loginToken, string command, object model)
+		{
+			try
+			{
+				// Package data for manager
+				object requestWorkPackage;
+				// With no model the package omits jsonObject entirely, so the manager sees two
+				// properties instead of an empty payload.
+				if(model == null)
+                    requestWorkPackage = new { command, loginToken };
+                else
+                    requestWorkPackage = new { command, loginToken, jsonObject = JsonConvert.SerializeObject(model) };
+
+                // Ask Manager to do this work
+                ManagerWorker manager = new ManagerWorker();
+				var tuple = await manager.DoWork(requestWorkPackage);
+
+				return new ManagerDoWorkResult
+				{
+					Succeeded = tuple.Code == 200,
+					Code = tuple.Code,
+					Data = tuple.Response,
+					Values = tuple.Values
+				};
+
+			}
+			catch (Exception Ex)
+			{
+				// Manager had a failure -- Failed Request
+			}
+
+			// Reached only when DoWork throws; the default result carries Code 0 and whatever
+			// defaults ManagerDoWorkResult gives Data and Values.
+			return new ManagerDoWorkResult();
+
+		}
+
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using MelnoNia.Framework.Utility;
+
+namespace SolsticeRestApi.Controllers
+{
+    /// <summary>
+    /// Opens one websocket per request to the manager, sends a single JSON message, reads a single
+    /// reply and closes. No connection is reused between calls.
+    /// </summary>
+    public class ManagerWorker
+    {
+        public const string CodeKeyName = "Code";
+        public const string MessageKeyName = "Message";
+
+        /// <summary>
+        /// Receive chunk size. Replies longer than 4096 bytes arrive over several ReceiveAsync
+        /// calls and are joined in the loop below.
+        /// </summary>
+        private int ResponseBufferLength => 4096;
+        private string DataKeyName => "Data";
+
+        public string HostName { get; set; } = "localhost";
+        public int Port { get; set; } = 9000;
+        public bool RunSecurely { get; set; }
+
+        /// <summary>
+        /// Returns an empty string when the host has no IPv4 address or the port is not positive.
+        /// new Uri then throws, and that is reported as a 500 by the generic catch.
+        /// </summary>
+        private string GetWebHostLocation()
+        {
+            var hostLocation = string.Empty;
+            var hostName = GetIPAddressV4(HostName);
+            var wsProtocol = "WSS";
+
+            if (!RunSecurely)
+            {
+                wsProtocol = "WS";
+            }
+            if (!string.IsNullOrEmpty(hostName) && !string.IsNullOrEmpty(HostName) && Port > 0)
+            {
+                hostLocation = $"{wsProtocol}://{hostName}:{Port}";
+            }
+            return hostLocation;
+        }
+
+        private string GetIPAddressV4(string hostname)
+        {
+            var ipV4 = string.Empty;
+            var hostAddress = Dns.GetHostAddresses(hostname);
+            foreach (var address in hostAddress)
+            {
+                if (address.AddressFamily == AddressFamily.InterNetwork)
+                {
+                    ipV4 = address.ToString();
+                    break;
+                }
+            }
+            return ipV4;
+        }
+
+        /// <summary>
+        /// The result is (reached manager with Code and Data, code, data, whole reply). Item1 only
+        /// means the reply was well formed; callers judge success from the code.
+        /// </summary>
+        public async Task<ValueTuple<bool, int, string, Dictionary<string, string>>> DoWork(object requestItem)
+        {
+            try
+            {
+                using (var connectToManager = new ClientWebSocket())
+                {
+                    await connectToManager.ConnectAsync(new Uri(GetWebHostLocation()), CancellationToken.None);
+
+                    if (connectToManager.State == WebSocketState.Open)
+                    {
+                        var sendJson = JsonConvert.SerializeObject(requestItem);
+                        QuickLogger.LogRequest(sendJson);
+                        var getBytes = new ArraySegment<byte>(Encoding.UTF8.GetBytes(sendJson));
+                        await connectToManager.SendAsync(getBytes, WebSocketMessageType.Text, true, CancellationToken.None);
+
+                        var fullReceive = false;
+                        var response = new ArraySegment<byte>(new byte[ResponseBufferLength]);
+                        var buildString = new StringBuilder();
+
+                        // Loops until EndOfMessage, appending each chunk. A chunk boundary can
+                        // split a multi-byte UTF-8 character, because each chunk is decoded
+                        // separately.
+                        while (!fullReceive)
+                        {
+                            var result = await connectToManager.ReceiveAsync(response, CancellationToken.None);
+                            fullReceive = result.EndOfMessage;
+                            buildString.Append(Encoding.UTF8.GetString(response.Array, 0, result.Count));
+                        }
+
+                        await connectToManager.CloseAsync(WebSocketCloseStatus.NormalClosure, "normal", CancellationToken.None);
+
+                        // The reply must be a flat JSON object of string values. Nested objects
+                        // make deserialization throw, which ends in the generic catch.
+                        var responseDictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(buildString.ToString());
+                        
+                        if (responseDictionary!=null && responseDictionary.ContainsKey(CodeKeyName) && responseDictionary.ContainsKey(DataKeyName))
+                        {
+                            // Code is converted with Convert.ToInt32, so a non-numeric code throws
+                            // and is reported as 500 with the exception message.
+                            return new ValueTuple<bool, int, string, Dictionary<string, string>>(true, Convert.ToInt32(responseDictionary[CodeKeyName]), responseDictionary[DataKeyName], responseDictionary);
+                        }
+                    }
+                }
+            }
+            catch (WebSocketException)
+            {
+                // Connect and transport failures are all reported the same way, with code 500.
+                return new ValueTuple<bool, int, string, Dictionary<string, string>>(false, 500, "Cannot connect to Manager", new Dictionary<string, string>());
+            }
+            catch (Exception exception)
+            {
+                return new ValueTuple<bool, int, string, Dictionary<string, string>>(false, 500, exception.Message, new Dictionary<string, string>());
+            }
+
+            // Reached when the socket did not open or the reply lacked Code or Data. Code 0 falls
+            // through to Unauthorized in ReportFailure.
+            return new ValueTuple<bool, int, string, Dictionary<string, string>>(false, 0, string.Empty, new Dictionary<string, string>());
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SolsticeRestApi.Models
+{
+    public class CreateLocalUserPackage
+    {
+        public CreateLocalUserModel LocalUser { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SolsticeRestApi.Models
+{
+    public class CreateTesiraUserPackage
+    {
+        public CreateTesiraUserModel TesiraUser { get; set; }
+    }
+}

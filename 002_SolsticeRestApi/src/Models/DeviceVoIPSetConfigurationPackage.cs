@@ -1,0 +1,7 @@
+namespace SolsticeRestApi.Models
+{
+    public class DeviceVoIPSetConfigurationPackage
+    {
+        public DeviceVoIPConfigurationModel VoIPConfigurationUpdateData { get; set; }
+    }
+}

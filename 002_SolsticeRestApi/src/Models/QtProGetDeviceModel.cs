@@ -1,0 +1,7 @@
+namespace SolsticeRestApi.Models
+{
+    public class QtProGetDeviceModel
+    {
+        public string SerialNumber { get; set; }
+    }
+}
