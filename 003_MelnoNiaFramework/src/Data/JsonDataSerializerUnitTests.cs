@@ -15,8 +15,8 @@ namespace MelnoNia.Framework.Data
         [TestInitialize]
         public void Test_SuppressAssertNotifications()
         {
-            System.Diagnostics.Debug.Listeners.Clear();
-            System.Diagnostics.Debug.Listeners.Add(new System.Diagnostics.ConsoleTraceListener());
+            System.Diagnostics.Trace.Listeners.Clear();
+            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.ConsoleTraceListener());
         }
 
         [TestMethod]

@@ -29,13 +29,15 @@ namespace MelnoNia.Framework.Manager
 
             try
             {
-                MutexSecurity security = GenerateSecuritySettings();
                 string mutexName = GenerateMutexName();
 
                 bool mutexCreated;
                 // mutexCreated is false when another process already created a mutex of this name,
                 // which leaves CanLaunch false.
-                this.Mutex = new Mutex(false, mutexName, out mutexCreated, security);
+                // Access rules exist on Windows alone; elsewhere a named mutex is shared by name.
+                this.Mutex = OperatingSystem.IsWindows()
+                    ? MutexAcl.Create(false, mutexName, out mutexCreated, GenerateSecuritySettings())
+                    : new Mutex(false, mutexName, out mutexCreated);
                 if (mutexCreated == true)
                 {
                     // A timeout throws and is caught below, so CanLaunch stays false.

@@ -74,7 +74,7 @@ namespace MelnoNia.Framework.Utility {
 					MemoryStream memoryStream = new MemoryStream(encryptedBytes);
 					CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
 					byte[] messageBytes = new byte[encryptedBytes.Length];
-					int decryptedCount = cryptoStream.Read(messageBytes, 0, messageBytes.Length);
+					int decryptedCount = cryptoStream.ReadAtLeast(messageBytes, messageBytes.Length, false);
 
 					memoryStream.Close();
 					cryptoStream.Close();

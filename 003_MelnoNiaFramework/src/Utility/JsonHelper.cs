@@ -29,11 +29,11 @@ namespace MelnoNia.Framework.Utility
 			var errors = bag.Errors;
 		}
 
-		public static bool ExtractJsonToValues(string json, out List<JsonEndpoint> values, out List<string> errors, bool arrayIsEndpoint, ExtractJsonBag bag = null)
+		public static bool ExtractJsonToValues(string json, out List<JsonEndpoint> values, out List<string> errors, bool keepArraysIntact = true, ExtractJsonBag bag = null)
 		{
 			if(bag == null)
 			{
-				bag = new ExtractJsonBag { ArraysAreEndpoints = arrayIsEndpoint };
+				bag = new ExtractJsonBag { ArraysAreEndpoints = keepArraysIntact };
 			}
 
 			var currentKeys = new List<string>();

@@ -169,10 +169,10 @@ namespace MelnoNia.Framework.Utility
 		public void Test_SuppressAssertNotifications()
 		{
 			// Removes the default listener, which opens the assert notification window
-			Debug.Listeners.Clear();
+			Trace.Listeners.Clear();
 
 			// Defines our own listener to print to the console instead
-			Debug.Listeners.Add(new ConsoleTraceListener());
+			Trace.Listeners.Add(new ConsoleTraceListener());
 		}
 		#endregion
 
@@ -612,7 +612,19 @@ namespace MelnoNia.Framework.Utility
 		/// </summary>
 		public string CreateMuddJsonString(out JsonHelperMudd mudd)
 		{
-			mudd = new JsonHelperMudd();
+			var home = new MuddAddress { Address = "1 Main St", City = "Salem", State = "OR", PostalCode = "97301" };
+			mudd = new JsonHelperMudd
+			{
+				Name = "Mudd",
+				Birthdate = new DateTime(1970, 1, 2),
+				Address = home,
+				Clones = new List<MuddClone> { new MuddClone("Alice", 1, "chess", "golf"), new MuddClone("Barbara", 2, "piano") },
+				EmptyBrackets = emptyBrackets,
+				EmptyStringList = new List<string>(),
+				SeasonList = new List<string> { "spring", "summer", "fall", "winter" },
+				EmptyAddresses = new List<MuddAddress>(),
+				AllAddresses = new List<MuddAddress> { home, new MuddAddress { Address = "2 Oak Ave", City = "Bend", State = "OR", PostalCode = "97701" } }
+			};
 			return JsonConvert.SerializeObject(mudd);
 		}
 

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using QuickLogger;
+using static MelnoNia.Framework.Utility.QuickLogger;
 using System;
 using System.Collections.Generic;
 using System.Linq;

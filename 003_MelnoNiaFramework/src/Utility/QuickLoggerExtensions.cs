@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using QuickLogger;
+using static MelnoNia.Framework.Utility.QuickLogger;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +15,11 @@ namespace MelnoNia.Framework.Utility
 		public static string AddUTC(this string text)
 		{
 			return "Now:" + DateTime.Now.ToString(ScheduleDateFormat) + " UTC:" + DateTime.UtcNow.ToString(ScheduleDateFormat);
+		}
+
+		public static void WriteLog(this string text, params LogTag[] tags)
+		{
+			QuickLogger.WriteLog(text, tags);
 		}
 
 		public static string TorF(this bool isTrue, string trueString, string falseString)

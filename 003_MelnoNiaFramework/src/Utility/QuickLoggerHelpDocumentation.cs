@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Solstice.PlatformDevice.Core.Diagnostics;
 
 namespace MelnoNia.Framework.Utility {
 	public static class QuickLoggerHelpDocumentation {

@@ -9,6 +9,7 @@ namespace MelnoNia.Framework.Utility
         findLibrary,
         findAny,
         findAssembly,
+        findAssemblyMatch,
     }
 
     public enum eResourceExtension

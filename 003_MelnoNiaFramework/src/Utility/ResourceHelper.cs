@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
-using Solstice.Framework;
 
 /// <summary>
 /// Helpers for loading embedded solution resources:
