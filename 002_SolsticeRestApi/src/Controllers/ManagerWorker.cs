@@ -68,10 +68,10 @@ namespace SolsticeRestApi.Controllers
         }
 
         /// <summary>
-        /// The result is (reached manager with Code and Data, code, data, whole reply). Item1 only
-        /// means the reply was well formed; callers judge success from the code.
+        /// The result is (reached manager with Code and Data, code, data, whole reply). Succeeded
+        /// only means the reply was well formed; callers judge success from the code.
         /// </summary>
-        public async Task<ValueTuple<bool, int, string, Dictionary<string, string>>> DoWork(object requestItem)
+        public async Task<(bool Succeeded, int Code, string Response, Dictionary<string, string> Values)> DoWork(object requestItem)
         {
             try
             {

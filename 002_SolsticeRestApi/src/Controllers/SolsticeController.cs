@@ -87,7 +87,7 @@ namespace SolsticeRestApi.Controllers
         /// </summary>
         /// <param name="work"></param>
         /// <returns></returns>
-        protected async Task<ValueTuple<bool, int, string, Dictionary<string, string>>> AskManagerToDoWork(object work)
+        protected async Task<(bool Succeeded, int Code, string Response, Dictionary<string, string> Values)> AskManagerToDoWork(object work)
         {
             // Default result when the worker throws: failure, code 0 and an empty dictionary.
             var result = new ValueTuple<bool, int, string, Dictionary<string, string>>(false, 0, string.Empty, new Dictionary<string, string>());
