@@ -63,7 +63,8 @@ namespace SolsticeTests
         }
 
         /// <summary>
-        /// Sends what a client sends: the session header unless told not to, and the body as JSON.
+        /// Sends what a client sends: the session header unless told not to, and the body as JSON
+        /// (a string is sent as the JSON text it holds, so "null" sends no data).
         /// </summary>
         public static (HttpStatusCode Status, string Body) Send(HttpMethod method, string route, object body = null, bool session = true)
         {
@@ -74,7 +75,7 @@ namespace SolsticeTests
             }
             if (body != null)
             {
-                request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+                request.Content = new StringContent(body as string ?? JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
             }
             return Read(Client.Send(request));
         }

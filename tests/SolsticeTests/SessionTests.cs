@@ -79,8 +79,7 @@ namespace SolsticeTests
             Assert.AreEqual((HttpStatusCode.BadRequest, "No credentials provided."), reply);
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot session cookie"), Send(HttpMethod.Get, "api/Logout", session: false));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot session cookie"), Send(HttpMethod.Get, "api/About", session: false));
-            var noBody = new HttpRequestMessage(HttpMethod.Post, "api/Activation") { Content = new StringContent("", System.Text.Encoding.UTF8, "application/json") };
-            Assert.AreEqual(HttpStatusCode.BadRequest, Client.Send(noBody).StatusCode);
+            Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(HttpMethod.Post, "api/Activation", "null", session: false));
         }
 
         [TestMethod]

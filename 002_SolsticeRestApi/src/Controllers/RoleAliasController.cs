@@ -74,7 +74,7 @@ namespace SolsticeRestApi.Controllers
                 var work = await manager.DoWork(new { Request = "GET /api/RoleAlias", LoginToken = loginToken });
                 // The manager's status code and errors are returned unchanged, so ReportFailure
                 // can pass them on.
-                return (work.httpCode == 200, work.httpCode, work.content, work.errors);
+                return (work.Code == 200, work.Code, work.Response, work.Values);
             }
             catch (Exception)
             {
@@ -92,7 +92,7 @@ namespace SolsticeRestApi.Controllers
             {
                 ManagerWorker manager = new();
                 var work = await manager.DoWork(new { Request = "PUT /api/RoleAlias", LoginToken = loginToken, RoleAliases = JsonConvert.SerializeObject(roleAliasCollection) });
-                return (work.httpCode == 200, work.httpCode, work.content, work.errors);
+                return (work.Code == 200, work.Code, work.Response, work.Values);
             }
             catch (Exception)
             {

@@ -229,7 +229,7 @@ namespace SolsticeRestApi.Controllers
 			{
 				ManagerWorker managerWorker = new ManagerWorker();
 				// The model is sent as JSON text; the worker decodes it.
-				var response = await managerWorker.DoWork(new("POST /api/User", loginToken, JsonConvert.SerializeObject(createLocalUserModel)));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("POST /api/User", loginToken, JsonConvert.SerializeObject(createLocalUserModel)));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)
@@ -246,7 +246,7 @@ namespace SolsticeRestApi.Controllers
 				ManagerWorker managerWorker = new ManagerWorker();
 				// The request name keeps the literal "id"; the actual user id travels as a
 				// separate argument.
-				var response = await managerWorker.DoWork(new("GET /api/User/id", loginToken, userId));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("GET /api/User/id", loginToken, userId));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)
@@ -260,7 +260,7 @@ namespace SolsticeRestApi.Controllers
 			try
 			{
 				ManagerWorker managerWorker = new ManagerWorker();
-				var response = await managerWorker.DoWork(new("PUT /api/User", loginToken, JsonConvert.SerializeObject(updateLocalUserModel)));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("PUT /api/User", loginToken, JsonConvert.SerializeObject(updateLocalUserModel)));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)
@@ -275,7 +275,7 @@ namespace SolsticeRestApi.Controllers
 				ManagerWorker managerWorker = new ManagerWorker();
 				// As with the get request, the literal "id" in the name is matched by the worker,
 				// with the id passed separately.
-				var response = await managerWorker.DoWork(new("DELETE /api/User/id", loginToken, userId));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("DELETE /api/User/id", loginToken, userId));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)

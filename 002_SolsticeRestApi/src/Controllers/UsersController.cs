@@ -52,7 +52,7 @@ namespace SolsticeRestApi.Controllers
 			try
 			{
 				ManagerWorker managerWorker = new ManagerWorker();
-				var response = await managerWorker.DoWork(new("GET /api/Users", loginToken));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid>("GET /api/Users", loginToken));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)

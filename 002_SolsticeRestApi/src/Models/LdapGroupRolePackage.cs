@@ -10,4 +10,22 @@ namespace SolsticeRestApi.Models
         /// </summary>
         public LdapGroupRoleModel LdapGroupRoleModel { get; set; }
     }
+
+    /// <summary>
+    /// The role that members of one LDAP group are given.
+    /// </summary>
+    public class LdapGroupRoleModel
+    {
+        /// <summary>
+        /// Gets or sets the group
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Required]
+        public string GroupName { get; set; } = "";
+
+        /// <summary>
+        /// Gets or sets the role
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Required]
+        public string Role { get; set; } = "";
+    }
 }

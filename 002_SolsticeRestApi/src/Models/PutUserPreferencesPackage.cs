@@ -9,4 +9,15 @@ namespace SolsticeRestApi.Models
     {
 		public PutUserPreferencesModel Preferences { get; set; }
 	}
+
+	/// <summary>
+	/// One user's preferences, as the client keeps them.
+	/// </summary>
+	public class PutUserPreferencesModel
+	{
+		[Required]
+		public string UserName { get; set; } = "";
+
+		public string Preferences { get; set; } = "";
+	}
 }
