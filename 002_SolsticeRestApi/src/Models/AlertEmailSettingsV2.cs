@@ -33,4 +33,20 @@ namespace SolsticeRestApi.Models
 
         public List<string> Emails { get; set; } = new List<string>();
     }
+
+    public class AlertEmailSettings //DEPRECATED!!!
+    {
+        public bool Enabled { get; set; }
+
+        /// <summary>
+        /// True by default; Hour and Minute default to 02:15, as in the V2 settings.
+        /// </summary>
+        public bool SendImmediately { get; set; } = true;
+
+        public int Hour { get; set; } = 2;
+
+        public int Minute { get; set; } = 15;
+
+        public List<string> Emails { get; set; } = new List<string>();
+    }
 }
