@@ -75,7 +75,7 @@ namespace SolsticeRestApi.Controllers
                 var work = await manager.DoWork(new { Request = "GET /api/Notifications", LoginToken = loginToken });
                 // Success means exactly 200. Any other code, including 201 or 204, goes to
                 // ReportFailure with the manager's content.
-                return (work.httpCode == 200, work.httpCode, work.content, work.errors);
+                return (work.Code == 200, work.Code, work.Response, work.Values);
             }
             catch (Exception)
             {
@@ -91,7 +91,7 @@ namespace SolsticeRestApi.Controllers
             {
                 ManagerWorker manager = new();
                 var work = await manager.DoWork(new { Request = "DELETE /api/Notifications", LoginToken = loginToken, NotificationIDs = JsonConvert.SerializeObject(notificationIDs) });
-                return (work.httpCode == 200, work.httpCode, work.content, work.errors);
+                return (work.Code == 200, work.Code, work.Response, work.Values);
             }
             catch (Exception)
             {

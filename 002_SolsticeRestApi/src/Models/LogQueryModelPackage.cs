@@ -58,4 +58,20 @@ namespace SolsticeRestApi.Models
         /// </summary>
         public string MessagePattern { get; set; } = string.Empty;
     }
+
+    /// <summary>
+    /// One end of the time span a log query covers
+    /// </summary>
+    public class DateTimeModel
+    {
+        /// <summary>
+        /// Gets or sets the date
+        /// </summary>
+        public string Date { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Gets or sets the time of day
+        /// </summary>
+        public string Time { get; set; } = string.Empty;
+    }
 }

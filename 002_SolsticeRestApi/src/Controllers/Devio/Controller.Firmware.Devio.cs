@@ -133,7 +133,7 @@ public class FirmwareController : SolsticeController
     /// Like the other helpers, exceptions become a default response with Succeeded false and Code
     /// 0.
     /// </summary>
-    async Task<ManagerResponse> AskManagerToGetFirmwareUpdateList(Guid loginToken)
+    async Task<ManagerDoWorkResult> AskManagerToGetFirmwareUpdateList(Guid loginToken)
     {
         try
         {
@@ -141,17 +141,17 @@ public class FirmwareController : SolsticeController
 
             var (code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Devio", loginToken));
 
-            return new ManagerResponse(code == StatusCodes.Status200OK, code, data, values);
+            return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
         catch
         {
             // send nothing - 500 will be obvious
         }
 
-        return new ManagerResponse();
+        return new ManagerDoWorkResult();
     }
 
-    async Task<ManagerResponse> AskManagerToUpdateFirmware(Guid loginToken, DevioFirmwareUpdateModel model)
+    async Task<ManagerDoWorkResult> AskManagerToUpdateFirmware(Guid loginToken, DevioFirmwareUpdateModel model)
     {
         try
         {
@@ -159,17 +159,17 @@ public class FirmwareController : SolsticeController
 
             var (code, data, values) = await manager.DoWork(GetWorkModel("PUT /api/Firmware/Devio", loginToken, JsonConvert.SerializeObject(model)));
 
-            return new ManagerResponse(code == StatusCodes.Status200OK, code, data, values);
+            return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
         catch
         {
             // send nothing - 500 will be obvious
         }
 
-        return new ManagerResponse();
+        return new ManagerDoWorkResult();
     }
 
-    async Task<ManagerResponse> AskManagerToImportFirmware(Guid loginToken, string filePath, string fileName)
+    async Task<ManagerDoWorkResult> AskManagerToImportFirmware(Guid loginToken, string filePath, string fileName)
     {
         try
         {
@@ -177,17 +177,17 @@ public class FirmwareController : SolsticeController
 
             var (code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Devio", loginToken, filePath, fileName));
 
-            return new ManagerResponse(code == StatusCodes.Status200OK, code, data, values);
+            return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
         catch
         {
             // send nothing - 500 will be obvious
         }
 
-        return new ManagerResponse();
+        return new ManagerDoWorkResult();
     }
 
-    async Task<ManagerResponse> AskManagerToRemoveFirmware(Guid loginToken, string fileName)
+    async Task<ManagerDoWorkResult> AskManagerToRemoveFirmware(Guid loginToken, string fileName)
     {
         try
         {
@@ -196,41 +196,13 @@ public class FirmwareController : SolsticeController
             // The file name is sent as the payload string itself, not wrapped in JSON.
             var (code, data, values) = await manager.DoWork(GetWorkModel("DELETE /api/Firmware/Devio", loginToken, fileName));
 
-            return new ManagerResponse(code == StatusCodes.Status200OK, code, data, values);
+            return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
         catch
         {
             // send nothing - 500 will be obvious
         }
 
-        return new ManagerResponse();
+        return new ManagerDoWorkResult();
     }
-}
-
-/// <summary>
-/// Result of one manager call; the parameterless form is the failure default with an empty body and
-/// an empty values map.
-/// </summary>
-public class ManagerResponse
-{
-    public ManagerResponse()
-    {
-        Data = string.Empty;
-        // Values has no setter, so the constructors are the only place it can be assigned;
-        // initialising it here keeps ReportFailure from getting null.
-        Values = new Dictionary<string, string>();
-    }
-
-    public ManagerResponse(bool succeeded, int code, string data, Dictionary<string, string> values)
-    {
-        Succeeded = succeeded;
-        Code = code;
-        Data = data;
-        Values = values;
-    }
-
-    public bool Succeeded { get; set; }
-    public int Code { get; set; }
-    public string Data { get; set; }
-    public Dictionary<string, string> Values { get; }
 }
