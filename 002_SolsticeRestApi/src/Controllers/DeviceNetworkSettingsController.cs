@@ -69,7 +69,7 @@ namespace SolsticeRestApi.Controllers
                 // separate arguments.
                 var result = await manager.DoWork(new RestApiCommands.SetDeviceNetworkSettings("PUT /api/DeviceNetworkSettings/id", loginToken, id, deviceNetworkSettings.UserName, deviceNetworkSettings.Password, JsonConvert.SerializeObject(deviceNetworkSettings.NetworkInformation)));
                 // Success means exactly 200. Other 2xx codes count as failure.
-                return (result.StatusCode == (int)HttpStatusCode.OK, result.StatusCode, result.Message, result.Errors);
+                return (result.Code == (int)HttpStatusCode.OK, result.Code, result.Response, result.Values);
                 #endregion place holder async operation
             }
             catch (Exception)

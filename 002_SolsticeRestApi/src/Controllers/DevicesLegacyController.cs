@@ -4,7 +4,7 @@ namespace SolsticeRestApi.Controllers
     using MelnoNia.Framework;
     using Microsoft.AspNetCore.Mvc;
     using Newtonsoft.Json;
-    using Solstice.Common;
+    using global::Solstice.Common;
     using System;
     using SolsticeRestApi.Models;
 
@@ -35,7 +35,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "GET /api/Devices", LoginToken = loginToken }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -71,7 +71,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "GET /api/Devices/{id}", LoginToken = loginToken, SerialNumber = id }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -123,7 +123,7 @@ namespace SolsticeRestApi.Controllers
                         AdminPassword = password.Password.NewAdminPassword,
                     }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -166,7 +166,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/{id}/unprotect", LoginToken = loginToken, SerialNumber = id, AdminPassword = password.Password.ExistingAdminPassword }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -214,7 +214,7 @@ namespace SolsticeRestApi.Controllers
                         Password = credentials.Credentials.Password,
                     }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -264,7 +264,7 @@ namespace SolsticeRestApi.Controllers
                         Password = credentials.Credentials.Password,
                     }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -302,7 +302,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/{id}/Forget", LoginToken = loginToken, SerialNumber = serialNumber }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -332,7 +332,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/ForgetKnownDevices", LoginToken = loginToken }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception ex)
             {
@@ -387,7 +387,7 @@ namespace SolsticeRestApi.Controllers
                         Password = credentials.Credentials.Password,
                     }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -433,7 +433,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/{id}/LocateLevel", LoginToken = loginToken, SerialNumber = id, LocateLevel = locateLevel, UserName = credentials.Credentials.UserName, Password = credentials.Credentials.Password }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -471,7 +471,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "GET /api/Devices/Devio/{id}", LoginToken = loginToken, SerialNumber = id }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -506,7 +506,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/Devio/{id}/Reboot", LoginToken = loginToken, SerialNumber = id }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -542,7 +542,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/Devio/{id}/AutoSetup", LoginToken = loginToken, SerialNumber = id }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {
@@ -579,7 +579,7 @@ namespace SolsticeRestApi.Controllers
 
                 var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/Devio/{id}/Settings", LoginToken = loginToken, SerialNumber = id, Settings = JsonConvert.SerializeObject(deviceSettings) }).Result;
 
-                return result.Success ? Ok(result.Response) : ReportFailure(result.Headers, result.ResponseCode, result.Response);
+                return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
             catch (Exception e)
             {

@@ -1,7 +1,7 @@
 namespace SolsticeRestApi.Controllers
 {
     using Microsoft.AspNetCore.Mvc;
-    using Solstice.Common;
+    using global::Solstice.Common;
     using System;
     using System.Threading.Tasks;
 

@@ -12,6 +12,18 @@ namespace SolsticeRestApi.Models
     }
 
     /// <summary>
+    /// A device's new network settings, with the credentials that the device asks for.
+    /// </summary>
+    public class DeviceNetworkSettingsModel
+    {
+        public NetworkInformation NetworkInformation { get; set; } = new NetworkInformation();
+
+        public string UserName { get; set; } = string.Empty;
+
+        public string Password { get; set; } = string.Empty;
+    }
+
+    /// <summary>
     /// The text fields default to empty strings and the interface list to empty.
     /// </summary>
     public class NetworkInformation

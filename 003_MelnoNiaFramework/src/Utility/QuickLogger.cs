@@ -84,7 +84,7 @@ namespace MelnoNia.Framework.Utility
 			mdns, tesiraDiscovery,
 			processResponse,
 			socketIO, eventSED, bubbleWrap, httpRequest, networkOptions,
-			RestApi, REST,
+			RestApi, REST, API,
 
 		}
 
