@@ -54,7 +54,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors)
-					= AskManagerToDoWork(new("POST /api/Devices/Tesira/Configuration/Clear/{id}", loginIdentifier, id, forceClearIfMissingServers,
+					= AskManagerToDoWork(new Tuple<string, Guid, string, bool, string, string>("POST /api/Devices/Tesira/Configuration/Clear/{id}", loginIdentifier, id, forceClearIfMissingServers,
 						credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
 
 				// Success returns 200 with the worker's text, even though the documentation lists
@@ -88,10 +88,8 @@ namespace SolsticeRestApi.Controllers
 		/// parameter named 'SessionId'.</param>
 		/// <param name="id">unique identifier for the device.</param>
 		[HttpPost("Validate/{id}")]
-		private IActionResult Validate([FromHeader(Name = "SessionId")] string sessionId, string id)
+		public IActionResult Validate([FromHeader(Name = "SessionId")] string sessionId, string id)
 		{
-			// The method is private, so MVC does not expose it as an action despite its route
-			// attribute.
 			try
 			{
 				#region Validation
@@ -106,7 +104,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new("POST /api/Devices/Tesira/Configuration/Validate/{id}", loginIdentifier, id)).Result;
+					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("POST /api/Devices/Tesira/Configuration/Validate/{id}", loginIdentifier, id)).Result;
 
 				if (success)
 					return Ok(responseMessage);
@@ -158,7 +156,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors)
-					= AskManagerToDoWork(new("POST /api/Devices/Tesira/Configuration/GatherInfo/{id}", loginIdentifier, id,
+					= AskManagerToDoWork(new Tuple<string, Guid, string, string, string>("POST /api/Devices/Tesira/Configuration/GatherInfo/{id}", loginIdentifier, id,
 						credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
 
 				if (success)
@@ -212,7 +210,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new("POST /api/Devices/Tesira/Configuration/Configure/{id}", loginIdentifier, id,
+					AskManagerToDoWork(new Tuple<string, Guid, string, string>("POST /api/Devices/Tesira/Configuration/Configure/{id}", loginIdentifier, id,
 						JsonConvert.SerializeObject(configurationOptions.ConfigurationOptions))).Result;
 
 				if (success)
@@ -252,7 +250,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new("GET /api/Devices/Tesira/Configuration/QueryStatus/{id}", loginIdentifier, id)).Result;
+					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("GET /api/Devices/Tesira/Configuration/QueryStatus/{id}", loginIdentifier, id)).Result;
 
 				if (success)
 					return Ok(responseMessage);

@@ -20,6 +20,7 @@ namespace SolsticeRestApi.Controllers
         /// <param name="id">Device Id.</param>
         /// <param name="credentialsPackage">Device Credential Package.</param>
         /// <returns>Capabilities</returns>
+        [HttpGet("api/Devices/Extended/VoIP/Capability/{id}")]
         public IActionResult IsVoipCapable([FromHeader(Name = "SessionId")] string sessionId, string id, [FromBody] CredentialsPackage credentialsPackage)
         {
             try
@@ -71,6 +72,7 @@ namespace SolsticeRestApi.Controllers
         /// <param name="id">Device Id.</param>
         /// <param name="credentialsPackage">Device Credential Package.</param>
         /// <returns>Capabilities</returns>
+        [HttpGet("api/Devices/Extended/VoIP/Configuration/{id}")]
         public IActionResult GetConfigurationData([FromHeader(Name = "SessionId")] string sessionId, string id, [FromBody] CredentialsPackage credentialsPackage)
         {
             try

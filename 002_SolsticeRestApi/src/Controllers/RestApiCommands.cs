@@ -21,5 +21,38 @@ namespace SolsticeRestApi.Controllers
             {
             }
         }
+    
+
+        public class Get8021XCapability : Tuple<string, Guid, string, string, string>
+        {
+            public Get8021XCapability(string command, Guid loginToken, string id, string userName, string password)
+                : base(command, loginToken, id, userName, password)
+            {
+            }
+        }
+
+        public class Get8021XConfiguration : Tuple<string, Guid, string, string, string>
+        {
+            public Get8021XConfiguration(string command, Guid loginToken, string id, string userName, string password)
+                : base(command, loginToken, id, userName, password)
+            {
+            }
+        }
+
+        public class Get8021XInformation : Tuple<string, Guid, string, bool>
+        {
+            public Get8021XInformation(string command, Guid loginToken, string certificatePath, bool isRootCertificate)
+                : base(command, loginToken, certificatePath, isRootCertificate)
+            {
+            }
+        }
+
+        public class Set8021XConfiguration : RestApiRequestModel<string, Guid, string>
+        {
+            public Set8021XConfiguration(string command, Guid loginToken, string configuration)
+                : base(command, loginToken, configuration)
+            {
+            }
+        }
     }
 }

@@ -111,4 +111,20 @@ namespace SolsticeRestApi.Models
         /// </summary>
         public string PartitionState { get; set; } = string.Empty;
     }
+
+    /// <summary>
+    /// What the configuration info from a device and the configuration options from a client share
+    /// </summary>
+    public abstract class TesiraConfigurationClientModelBase
+    {
+        /// <summary>
+        /// Gets or sets the system ID
+        /// </summary>
+        public string SystemId { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Gets or sets the partitions and what is to be done with each
+        /// </summary>
+        public List<PartitionActionItem> PartitionActions { get; set; } = [];
+    }
 }
