@@ -191,6 +191,20 @@ namespace SolsticeRestApi.Controllers
         }
 
         /// <summary>
+        /// The message for the manager: the command route, the session and the values after them,
+        /// in the tuple form that SendRequest sends (one or two values at most).
+        /// </summary>
+        protected object GetWorkModel(string command, Guid loginToken, params string[] values)
+        {
+            return values.Length switch
+            {
+                0 => new Tuple<string, Guid>(command, loginToken),
+                1 => new Tuple<string, Guid, string>(command, loginToken, values[0]),
+                _ => new Tuple<string, Guid, string, string>(command, loginToken, values[0], values[1])
+            };
+        }
+
+        /// <summary>
         /// Adds the WWW-Authenciate Header key.
         /// </summary>
         /// <param name="method">Authentication Method used.</param>

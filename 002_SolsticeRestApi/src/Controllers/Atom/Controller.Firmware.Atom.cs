@@ -86,7 +86,7 @@ namespace SolsticeRestApi.Controllers.Atom
             {
                 var manager = new ManagerWorker();
 
-                var (code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Atom", loginToken, filePath, fileName));
+                var (_, code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Atom", loginToken, filePath, fileName));
 
                 return new ManagerDoWorkResult() { Succeeded = (code == StatusCodes.Status200OK), Code = code, Data = data, Values = values };
             }

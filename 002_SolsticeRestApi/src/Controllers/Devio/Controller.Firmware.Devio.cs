@@ -137,9 +137,9 @@ public class FirmwareController : SolsticeController
     {
         try
         {
-            var manager = new Solstice.Common.ManagerWorker();
+            var manager = new ManagerWorker();
 
-            var (code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Devio", loginToken));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Devio", loginToken));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
@@ -155,9 +155,9 @@ public class FirmwareController : SolsticeController
     {
         try
         {
-            var manager = new Solstice.Common.ManagerWorker();
+            var manager = new ManagerWorker();
 
-            var (code, data, values) = await manager.DoWork(GetWorkModel("PUT /api/Firmware/Devio", loginToken, JsonConvert.SerializeObject(model)));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel("PUT /api/Firmware/Devio", loginToken, JsonConvert.SerializeObject(model)));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
@@ -173,9 +173,9 @@ public class FirmwareController : SolsticeController
     {
         try
         {
-            var manager = new Solstice.Common.ManagerWorker();
+            var manager = new ManagerWorker();
 
-            var (code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Devio", loginToken, filePath, fileName));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Devio", loginToken, filePath, fileName));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
@@ -191,10 +191,10 @@ public class FirmwareController : SolsticeController
     {
         try
         {
-            var manager = new Solstice.Common.ManagerWorker();
+            var manager = new ManagerWorker();
 
             // The file name is sent as the payload string itself, not wrapped in JSON.
-            var (code, data, values) = await manager.DoWork(GetWorkModel("DELETE /api/Firmware/Devio", loginToken, fileName));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel("DELETE /api/Firmware/Devio", loginToken, fileName));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }

@@ -2,7 +2,7 @@ namespace SolsticeRestApi.Controllers.Generic;
 
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
-using Solstice.Common.Models;
+using global::Solstice.Common.Models;
 using SolsticeRestApi.Models;
 using System.Collections.Generic;
 
@@ -43,9 +43,9 @@ public class FirmwareController : SolsticeController
     {
         try
         {
-            var manager = new Solstice.Common.ManagerWorker();
+            var manager = new ManagerWorker();
 
-            var (code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Extended", loginToken));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Extended", loginToken));
 
             // Only an exact 200 counts as success; other 2xx codes from the manager are reported
             // as failures.
@@ -88,11 +88,11 @@ public class FirmwareController : SolsticeController
     {
         try
         {
-            var manager = new Solstice.Common.ManagerWorker();
+            var manager = new ManagerWorker();
 
             // The model is passed to the manager as a JSON string, so its property names form part
             // of the manager contract.
-            var (code, data, values) = await manager.DoWork(GetWorkModel("PUT /api/Firmware/Extended/", loginToken, JsonConvert.SerializeObject(Upgrades)));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel("PUT /api/Firmware/Extended/", loginToken, JsonConvert.SerializeObject(Upgrades)));
 
             return (code == StatusCodes.Status200OK, code, data, values);
         }
@@ -155,9 +155,9 @@ public class FirmwareController : SolsticeController
     {
         try
         {
-            var manager = new Solstice.Common.ManagerWorker();
+            var manager = new ManagerWorker();
 
-            var (code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Extended", loginToken, filePath, fileName));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Extended", loginToken, filePath, fileName));
 
             return new SolsticeRestApi.Models.ManagerDoWorkResult() { Succeeded = (code == StatusCodes.Status200OK), Code = code, Data = data, Values = values };
         }
