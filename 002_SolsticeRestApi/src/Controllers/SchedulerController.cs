@@ -5,8 +5,7 @@ using System.Net;
 
 namespace SolsticeRestApi.Controllers
 {
-    using SolsticeRestApi.ControlWorkers;
-    using Solstice.Common.Models;
+    using global::Solstice.Common.Models;
     using Swashbuckle.AspNetCore.SwaggerGen;
     using System;
     using System.Collections.Generic;
@@ -165,7 +164,7 @@ namespace SolsticeRestApi.Controllers
                 // The message string is the key the manager dispatches on, so it must match the
                 // manager's route text exactly, including the trailing slash.
                 var msg = "PUT /api/Scheduler/Action/";
-                var (success, code, message, errors) = await new ManagerWorker().DoWork(new BlazorHolder<string, Guid, string>(msg, loginToken, Newtonsoft.Json.JsonConvert.SerializeObject(data)));
+                var (success, code, message, errors) = await new ManagerWorker().DoWork(new RestApiRequestModel<string, Guid, string>(msg, loginToken, Newtonsoft.Json.JsonConvert.SerializeObject(data)));
                 // Only an exact 200 from the manager counts as success; any other code, even
                 // another 2xx, is passed to ReportFailure with the manager's message and errors.
                 return (code == 200, code, message, errors);

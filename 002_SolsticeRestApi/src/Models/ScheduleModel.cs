@@ -141,4 +141,46 @@ namespace SolsticeRestApi.Models
 	{
 		public AtomFirmwareEventModel EventInfo { get; set; }
 	}
+
+	/// <summary>
+	/// A scheduled task on Tesira devices, each with the credentials that it asks for.
+	/// </summary>
+	public class TesiraDeviceListEventModel
+	{
+		/// <summary>
+		/// Id has no Required attribute, so a body may leave it empty.
+		/// </summary>
+		public string Id { get; set; }
+		[Required]
+		public string Name { get; set; }
+		/// <summary>
+		/// ISO8601 format date string
+		/// </summary>
+		[Required]
+		public string StartDateTime { get; set; }
+		/// <summary>
+		/// ISO8601 format date string
+		/// </summary>
+		public string EndDateTime { get; set; }
+		/// <summary>
+		/// Windows timezone ID
+		/// </summary>
+		[Required]
+		public string TimeZone { get; set; }
+		[Required]
+		public List<TesiraRebootDeviceModel> Devices { get; set; } = new List<TesiraRebootDeviceModel>();
+		/// <summary>
+		/// Tesira Event Recurrence Pattern
+		/// </summary>
+		public TesiraEventRecurrenceModel Recurrence { get; set; }
+	}
+
+	/// <summary>
+	/// A scheduled firmware update of Tesira devices.
+	/// </summary>
+	public class TesiraFirmareEventModel : TesiraDeviceListEventModel
+	{
+		[Required]
+		public string FirmwareVersion { get; set; }
+	}
 }
