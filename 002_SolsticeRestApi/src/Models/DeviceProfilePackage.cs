@@ -29,4 +29,26 @@ namespace SolsticeRestApi.Models
         /// </summary>
         public List<DeviceSettingModel> Settings { get; } = new List<DeviceSettingModel>();
     }
+
+    /// <summary>
+    /// A named set of device settings that can be applied to devices of one profile type.
+    /// </summary>
+    public class DeviceProfileModel
+    {
+        /// <summary>
+        /// Empty for a new profile; an existing profile's id when it is updated.
+        /// </summary>
+        public string Id { get; set; } = string.Empty;
+
+        public string Name { get; set; } = string.Empty;
+
+        public string Description { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The profile type that GET api/DeviceProfile/New/{profiletype} names.
+        /// </summary>
+        public string ProfileType { get; set; } = string.Empty;
+
+        public List<DeviceSettingModel> Settings { get; set; } = new List<DeviceSettingModel>();
+    }
 }

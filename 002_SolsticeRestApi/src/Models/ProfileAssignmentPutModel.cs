@@ -25,4 +25,14 @@ namespace SolsticeRestApi.Models
         [Required]
         public List<ProfileAssignmentDevicePutModel> Devices { get; set; } = [];
     }
+
+    /// <summary>
+    /// A device to assign the profile to, with the credentials that the device asks for.
+    /// </summary>
+    public class ProfileAssignmentDevicePutModel : ProfileAssignmentDeviceModel
+    {
+        public string UserName { get; set; } = string.Empty;
+
+        public string Password { get; set; } = string.Empty;
+    }
 }
