@@ -14,10 +14,10 @@ namespace MelnoNia.Framework.Data
             if (null == attributeValue)
                 attributeValue = string.Empty;
 
-            // An empty name gets a new Guid string, so the attribute name differs on every call
-            // and cannot be read back by a fixed name.
+            // An empty name gets "_" and a new Guid string (an XML name cannot begin with a digit),
+            // so the attribute name differs on every call and cannot be read back by a fixed name.
             if (string.IsNullOrEmpty( xName ))
-                xName = Guid.NewGuid().ToString();
+                xName = "_" + Guid.NewGuid().ToString();
 
             return new XAttribute(xName, attributeValue);
         }
@@ -25,21 +25,21 @@ namespace MelnoNia.Framework.Data
         public XAttribute SetAttributeValue(string xName, int attributeValue)
         {
             if (string.IsNullOrEmpty( xName ))
-                xName = Guid.NewGuid().ToString();
+                xName = "_" + Guid.NewGuid().ToString();
 
             return new XAttribute(xName, attributeValue);
         }
         public XAttribute SetAttributeValue(string xName, bool attributeValue)
         {
             if (string.IsNullOrEmpty( xName ))
-                xName = Guid.NewGuid().ToString();
+                xName = "_" + Guid.NewGuid().ToString();
 
             return new XAttribute(xName, attributeValue);
         }
         public XAttribute SetAttributeValue(string xName, DateTime attributeValue)
         {
             if (string.IsNullOrEmpty( xName ))
-                xName = Guid.NewGuid().ToString();
+                xName = "_" + Guid.NewGuid().ToString();
 
             return new XAttribute(xName, attributeValue);
         }
@@ -47,14 +47,14 @@ namespace MelnoNia.Framework.Data
         public XAttribute SetAttributeValue(string xName, Guid attributeValue)
         {
             if (string.IsNullOrEmpty( xName ))
-                xName = Guid.NewGuid().ToString();
+                xName = "_" + Guid.NewGuid().ToString();
 
             return new XAttribute(xName, attributeValue);
         }
         public XAttribute SetAttributeValue(string xName, DateTimeOffset attributeValue)
         {
             if (string.IsNullOrEmpty( xName ))
-                xName = Guid.NewGuid().ToString();
+                xName = "_" + Guid.NewGuid().ToString();
 
             return new XAttribute(xName, attributeValue);
         }
@@ -62,7 +62,7 @@ namespace MelnoNia.Framework.Data
         public XAttribute SetAttributeValue<E>(string xName, E attributeValue)
         {
             if (string.IsNullOrEmpty( xName ))
-                xName = Guid.NewGuid().ToString();
+                xName = "_" + Guid.NewGuid().ToString();
 
             return new XAttribute(xName, attributeValue);
         }
