@@ -624,17 +624,15 @@ namespace Solstice.Common
 
         public static void MoveToFolderAndDelete(string fileFrom, string pathTo)
         {
+            var moveTo = Path.Combine(pathTo, Path.GetFileName(fileFrom));
             try
             {
-                var fileName = Path.GetFileName(fileFrom);
-                var moveTo = Path.Combine(pathTo, fileName);
                 File.Move(fileFrom, moveTo);
             }
-            catch (IOException e)
+            catch (IOException)
             {
-                // Matches the English message text only. On a non-English system the duplicate
-                // source is kept.
-                if (e.Message.ToLower().Contains("cannot create a file when that file already exists."))
+                // The move fails when the destination exists, whatever the system's message says.
+                if (File.Exists(moveTo))
                 {
                     //the file is already in the destination, remove the source
                     DeleteProtectedFile(fileFrom);

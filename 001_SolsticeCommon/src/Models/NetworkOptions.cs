@@ -732,13 +732,13 @@ namespace Solstice.Common.Models
     public class BubbleWrapNetworkOptions : PropertyChangedNotifier
     {
         /// <summary>
-        /// No handler is attached to DiscoveryOptions, so changes here do not bubble up to this
-        /// object.
+        /// Changes to DiscoveryOptions bubble up as a change of this object.
         /// </summary>
         public BubbleWrapDeviceDiscoveryOptions DiscoveryOptions { get; set; } = new BubbleWrapDeviceDiscoveryOptions();
 
         public BubbleWrapNetworkOptions()
         {
+            DiscoveryOptions.PropertyChanged += (sender, args) => FirePropertyChanged();
         }
 
         public void ReplaceWith(BubbleWrapNetworkOptions newOptions)
