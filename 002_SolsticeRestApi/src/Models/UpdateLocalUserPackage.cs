@@ -9,24 +9,10 @@ namespace SolsticeRestApi.Models
 	}
 
 	/// <summary>
-	/// The changes to one local user, named by UserId; an empty Password leaves it unchanged.
+	/// The changes to one local user, named by UserId.
 	/// </summary>
-	public class UpdateLocalUserModel
+	public class UpdateLocalUserModel : CreateLocalUserModel
 	{
 		public string UserId { get; set; } = "";
-
-		public string UserName { get; set; } = "";
-
-		public string Password { get; set; } = "";
-
-		public string FullName { get; set; } = "";
-
-		public string EmailAddress { get; set; } = "";
-
-		public string Role { get; set; } = "";
-
-		public string Notes { get; set; } = "";
-
-		public string Picture { get; set; } = "";
 	}
 }
