@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Cors.Infrastructure;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -134,8 +135,9 @@ namespace SolsticeRestApi
                 options.IncludeXmlComments(xmlPath);
             });
 
-            // Lifts form and multipart size caps to int.MaxValue (about 2 GB), so large uploads
-            // such as firmware are not rejected.
+            // Lifts the host's request body cap and the form and multipart size caps to
+            // int.MaxValue (about 2 GB), so large uploads such as firmware are not rejected.
+            services.Configure<KestrelServerOptions>(options => options.Limits.MaxRequestBodySize = int.MaxValue);
             services.Configure<FormOptions>(options =>
             {
                 options.ValueLengthLimit = int.MaxValue;

@@ -1,5 +1,6 @@
 // Stand-in for the manager service, the program that commands the devices on the network, which
-// is not part of this project. It answers each request with what it was sent and keeps no state.
+// is not part of this project. It answers each request with what it was sent and keeps no state;
+// it always refuses licence activation.
 using System.Net.WebSockets;
 using System.Text;
 using Newtonsoft.Json;

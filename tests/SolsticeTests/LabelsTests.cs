@@ -80,7 +80,7 @@ namespace SolsticeTests
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot label data"), Send(HttpMethod.Delete, "api/Labels", new { }));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot label data"), Send(HttpMethod.Post, "api/Label", "null"));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot query information"), Send(HttpMethod.Put, "api/History", "null"));
-            Assert.AreEqual(HttpStatusCode.InternalServerError, Send(HttpMethod.Post, "api/AssetGroup", "null").Status);
+            Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(HttpMethod.Post, "api/AssetGroup", "null"));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot import document file"), SendForm(HttpMethod.Post, "api/Backup", null, null, null, ("Name", "none")));
         }
     }

@@ -25,34 +25,30 @@ namespace SolsticeRestApi.Controllers
 		[HttpPost]
 		public IActionResult PostAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupPostPackage assetGroupPackage)
 		{
-			// The package itself is dereferenced before the null check in SendRequestToManager, so
-			// a missing body throws here and is turned into a 500 by the framework rather than a
-			// 400.
-			return SendRequestToManager(sessionId, "POST /api/AssetGroup", assetGroupPackage.AssetGroupInfo, true);
+			return SendRequestToManager(sessionId, "POST /api/AssetGroup", assetGroupPackage?.AssetGroupInfo);
 		}
 
 		[HttpPut]
 		public IActionResult PutAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupPutPackage assetGroupPackage)
 		{
-			return SendRequestToManager(sessionId, "PUT /api/AssetGroup", assetGroupPackage.AssetGroupInfo, true);
+			return SendRequestToManager(sessionId, "PUT /api/AssetGroup", assetGroupPackage?.AssetGroupInfo);
 		}
 
         [HttpPut("Assign")]
         public IActionResult AssignAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupAssignPackage assetAssignPackage)
 		{
-			return SendRequestToManager(sessionId, "PUT /api/AssetGroup/Assign", assetAssignPackage.AssignGroupInfo, true);
+			return SendRequestToManager(sessionId, "PUT /api/AssetGroup/Assign", assetAssignPackage?.AssignGroupInfo);
 		}
 
 		[HttpDelete]
 		public IActionResult DeleteAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupDeletePackage assetGroupPackage)
 		{
-			return SendRequestToManager(sessionId, "DELETE /api/AssetGroup", assetGroupPackage.AssetGroupInfo, true);
+			return SendRequestToManager(sessionId, "DELETE /api/AssetGroup", assetGroupPackage?.AssetGroupInfo);
 		}
 
 
 		/// <summary>
-		/// allowNullModel defaults to false, but every caller passes true, so the "forgot data"
-		/// branch is never taken from this class.
+		/// allowNullModel defaults to false; only the GET, which sends no model, passes true.
 		/// </summary>
 		private IActionResult SendRequestToManager(string sessionId, string apiCommand, object model, bool allowNullModel = false)
 		{

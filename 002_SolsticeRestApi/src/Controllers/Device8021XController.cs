@@ -311,14 +311,12 @@ namespace SolsticeRestApi.Controllers
                 {
                     var item = new Device8021XUpdateInterfaceModel
                     {
-                        Interface = iface.ToString(),
-                        Method = method.ToString()
+                        Interface = iface.ToString()
                     };
 
                     var slot = String.Empty;
-                    // This comparison is case-sensitive, so "voip" passes the check above but
-                    // takes the Control branch below with an empty slot.
-                    if (iface.ToString() == DeviceInterface.VoIP.ToString())
+                    // Matched ignoring case, as in the check above.
+                    if (iface.ToString().Equals(DeviceInterface.VoIP.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
                         // A VoIP entry with no Slot is dropped entirely, not sent without
                         // certificates.

@@ -21,7 +21,7 @@ namespace SolsticeRestApi.Controllers
         /// <param name="credentialsPackage">Device Credential Package.</param>
         /// <returns>Capabilities</returns>
         [HttpGet("api/Devices/Extended/VoIP/Capability/{id}")]
-        public IActionResult IsVoipCapable([FromHeader(Name = "SessionId")] string sessionId, string id, [FromBody] CredentialsPackage credentialsPackage)
+        public IActionResult IsVoipCapable([FromHeader(Name = "SessionId")] string sessionId, string id, [FromBody] CredentialsPackage? credentialsPackage)
         {
             try
             {
@@ -73,7 +73,7 @@ namespace SolsticeRestApi.Controllers
         /// <param name="credentialsPackage">Device Credential Package.</param>
         /// <returns>Capabilities</returns>
         [HttpGet("api/Devices/Extended/VoIP/Configuration/{id}")]
-        public IActionResult GetConfigurationData([FromHeader(Name = "SessionId")] string sessionId, string id, [FromBody] CredentialsPackage credentialsPackage)
+        public IActionResult GetConfigurationData([FromHeader(Name = "SessionId")] string sessionId, string id, [FromBody] CredentialsPackage? credentialsPackage)
         {
             try
             {

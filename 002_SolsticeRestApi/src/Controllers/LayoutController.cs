@@ -239,8 +239,8 @@ public class LayoutController : SolsticeController
             {
                 tempLayoutFilePath = Path.GetTempFileName();
 
-                // The using declaration keeps the stream open until the end of the try block, so
-                // the file handle is still held while the manager reads the file.
+                // The using declaration closes the stream at the end of this block, before the
+                // manager reads the file.
                 using var stream = new FileStream(tempLayoutFilePath, FileMode.Create);
                 await layoutFile.CopyToAsync(stream);
             }
@@ -254,16 +254,17 @@ public class LayoutController : SolsticeController
             // "Room2.cdi".
             if ((cdiFile != null) && (cdiFile.Length > 0))
             {
-                cdiFilename = Path.GetFileName(cdiFile.FileName);
-                string cdiFilenameExtension = Path.GetExtension(cdiFilename);
-                string cdiFilenameBase = Path.GetFileNameWithoutExtension(cdiFilename);
+                string givenCdiFilename = Path.GetFileName(cdiFile.FileName);
+                string cdiFilenameExtension = Path.GetExtension(givenCdiFilename);
+                string cdiFilenameBase = Path.GetFileNameWithoutExtension(givenCdiFilename);
 
-                if (!string.IsNullOrEmpty(cdiFilename) &&
+                if (!string.IsNullOrEmpty(givenCdiFilename) &&
                     string.Equals(layoutFilenameBase, cdiFilenameBase, ignoreCase) &&
                     string.Equals(cdiFilenameExtension, cdiFileExtension, ignoreCase))
                 {
                     // Unlike the firmware import, neither temp file made here is deleted after the
                     // manager call, so each import leaves its temp files behind.
+                    cdiFilename = givenCdiFilename;
                     tempCdiFilePath = Path.GetTempFileName();
 
                     using (FileStream stream = new FileStream(tempCdiFilePath, FileMode.Create))

@@ -18,10 +18,8 @@ namespace SolsticeRestApi.Controllers
         {
             try
             {
-                // The log line runs before validation, and credentials.Credentials is dereferenced
-                // here, so a null package or null inner Credentials throws and ends as 500 before
-                // the 400 check below.
-                QuickLogger.WriteLog($"{"POST /api/Login"} ({credentials?.Credentials.UserName}, {QuickLogger.ObscurePassword(credentials.Credentials.Password)})", QuickLogger.LogTag.RestApi);
+                // The log line runs before validation; a missing package reaches the 400 check below.
+                QuickLogger.WriteLog($"{"POST /api/Login"} ({credentials?.Credentials.UserName}, {QuickLogger.ObscurePassword(credentials?.Credentials.Password)})", QuickLogger.LogTag.RestApi);
 
                 // An empty user name or an empty password is refused without contacting the
                 // manager.

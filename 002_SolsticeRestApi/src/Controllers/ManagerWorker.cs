@@ -88,23 +88,22 @@ namespace SolsticeRestApi.Controllers
 
                         var fullReceive = false;
                         var response = new ArraySegment<byte>(new byte[ResponseBufferLength]);
-                        var buildString = new StringBuilder();
+                        using var buildBytes = new System.IO.MemoryStream();
 
-                        // Loops until EndOfMessage, appending each chunk. A chunk boundary can
-                        // split a multi-byte UTF-8 character, because each chunk is decoded
-                        // separately.
+                        // Loops until EndOfMessage, collecting each chunk's bytes; the whole reply
+                        // is decoded once, so a chunk boundary cannot split a UTF-8 character.
                         while (!fullReceive)
                         {
                             var result = await connectToManager.ReceiveAsync(response, CancellationToken.None);
                             fullReceive = result.EndOfMessage;
-                            buildString.Append(Encoding.UTF8.GetString(response.Array, 0, result.Count));
+                            buildBytes.Write(response.Array, 0, result.Count);
                         }
 
                         await connectToManager.CloseAsync(WebSocketCloseStatus.NormalClosure, "normal", CancellationToken.None);
 
                         // The reply must be a flat JSON object of string values. Nested objects
                         // make deserialization throw, which ends in the generic catch.
-                        var responseDictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(buildString.ToString());
+                        var responseDictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(Encoding.UTF8.GetString(buildBytes.ToArray()));
                         
                         if (responseDictionary!=null && responseDictionary.ContainsKey(CodeKeyName) && responseDictionary.ContainsKey(DataKeyName))
                         {

@@ -114,7 +114,7 @@ namespace SolsticeRestApi.Controllers
         /// <summary>
         /// Empty when there is no HttpContext or the ApiVersion header is absent.
         /// </summary>
-        protected string ApiVersion => HttpContext?.Request.Headers["ApiVersion"] ?? string.Empty;
+        protected string ApiVersion => HttpContext?.Request.Headers["ApiVersion"].ToString() ?? string.Empty;
 
         string RouteTemplate => ControllerContext.ActionDescriptor.AttributeRouteInfo.Template;
         /// <summary>

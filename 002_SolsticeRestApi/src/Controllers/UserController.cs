@@ -212,9 +212,8 @@ namespace SolsticeRestApi.Controllers
 		[HttpPut("info")]
 		public IActionResult UpdatePreferences([FromHeader(Name = "SessionId")] string sessionId, [FromBody] PutUserPreferencesPackage info)
 		{
-			// A missing body makes info null, so reading Preferences throws outside any try block
-			// here.
-			return SendRequest(sessionId, "PUT /api/User/Info", info.Preferences, false);
+			// A missing body makes info null, which SendRequest refuses as missing data.
+			return SendRequest(sessionId, "PUT /api/User/Info", info?.Preferences, false);
 		}
 
 		#region Private Functions
