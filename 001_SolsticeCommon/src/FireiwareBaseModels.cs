@@ -35,9 +35,6 @@ namespace Solstice.Common
         public string  Deprecated { get; set; } = "false"; //Bool  used to check   
 
         public FirmwareCloudModel() { }
-        /// <summary>
-        /// Deprecated is not copied, so the copy keeps the default "false".
-        /// </summary>
         public FirmwareCloudModel(FirmwareCloudModel model)
         {
             Version = model.Version;
@@ -51,6 +48,7 @@ namespace Solstice.Common
             FileName = model.FileName;
             ReleaseName = model.ReleaseName;
             Kind = model.Kind;
+            Deprecated = model.Deprecated;
         }
 
         /// <summary>
@@ -121,10 +119,9 @@ namespace Solstice.Common
             FilePath = filePath;
         }
         /// <summary>
-        /// An entry with no version is marked removable. A null other throws here before the base
-        /// null check runs.
+        /// An entry with no version, or with no model at all, is marked removable.
         /// </summary>
-        public FirmwareInformationWithFilePath(FirmwareCloudModel other, string filePath) : base(other, string.IsNullOrWhiteSpace(other.Version))
+        public FirmwareInformationWithFilePath(FirmwareCloudModel other, string filePath) : base(other, string.IsNullOrWhiteSpace(other?.Version))
         {
             FilePath = filePath;
         }

@@ -15,43 +15,44 @@ namespace Solstice.Common
         //NOTE::: When we need to extend compatibility with another firmware type we need to edit this object
         public static List<FirmwareType> GetAllFirmwareTypes()
         {
-            // The list is built once, on first call. The check is not locked, so two first calls
-            // at once can each build a list.
+            // The list is built once, on first call, and published only once it is whole. The check
+            // is not locked, so two first calls at once can each build a list.
             if(_firmwareTypes == null)
             {
-                _firmwareTypes = new List<FirmwareType>();
+                var firmwareTypes = new List<FirmwareType>();
                 // Tesira has two entries, tfa2 first. FirstOrDefault in GetFirmwareExtensionSearch
                 // therefore always returns "*.tfa2" for Tesira.
-                _firmwareTypes.Add(new FirmwareType {
+                firmwareTypes.Add(new FirmwareType {
                     DeviceTypeEnum = eDeviceType.Tesira,
                     Extension = eFirmwareFolderExtensions.tfa2.ToString(),
                     FirmwareFolder = eFirmwareFolderNames.Tesira.ToString(),
                     Downloadable = true });
-                _firmwareTypes.Add(new FirmwareType {
+                firmwareTypes.Add(new FirmwareType {
                     DeviceTypeEnum = eDeviceType.Tesira,
                     Extension = eFirmwareFolderExtensions.tfa.ToString(),
                     FirmwareFolder = eFirmwareFolderNames.Tesira.ToString(),
                     Downloadable = true });
-                _firmwareTypes.Add(new FirmwareType
+                firmwareTypes.Add(new FirmwareType
                 {
                     DeviceTypeEnum = eDeviceType.Devio,
                     Extension = eFirmwareFolderExtensions.dfa.ToString(),
                     FirmwareFolder = eFirmwareFolderNames.Devio.ToString(),
                     Downloadable = true
                 });
-                _firmwareTypes.Add(new FirmwareType {
+                firmwareTypes.Add(new FirmwareType {
                     DeviceTypeEnum = eDeviceType.Atom,
                     Extension = eFirmwareFolderExtensions.deb.ToString(),
                     FirmwareFolder = eFirmwareFolderNames.Atom.ToString(),
                     Downloadable = true });
                 // HybridBox uses the Modena folder name, not one named after its device type.
-                _firmwareTypes.Add(new FirmwareType
+                firmwareTypes.Add(new FirmwareType
                 {
                     DeviceTypeEnum = eDeviceType.HybridBox,
                     Extension = eFirmwareFolderExtensions.mfa.ToString(),
                     FirmwareFolder = eFirmwareFolderNames.Modena.ToString(),
                     Downloadable = true
                 });
+                _firmwareTypes = firmwareTypes;
             }
             return _firmwareTypes;
         }
@@ -624,9 +625,11 @@ namespace Solstice.Common
 
         public static void MoveToFolderAndDelete(string fileFrom, string pathTo)
         {
-            var moveTo = Path.Combine(pathTo, Path.GetFileName(fileFrom));
+            var moveTo = string.Empty;
             try
             {
+                var fileName = Path.GetFileName(fileFrom);
+                moveTo = Path.Combine(pathTo, fileName);
                 File.Move(fileFrom, moveTo);
             }
             catch (IOException)

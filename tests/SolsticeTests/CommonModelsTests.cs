@@ -79,7 +79,7 @@ namespace SolsticeTests
             var model = new FirmwareCloudModel { Version = "1.0", Kind = "devio", Deprecated = "true" };
             Assert.AreEqual("Text", model.ReleaseNotesType);
             var copy = new FirmwareCloudModel(model);
-            Assert.AreEqual(("1.0", "devio", "false"), (copy.Version, copy.Kind, copy.Deprecated));
+            Assert.AreEqual(("1.0", "devio", "true"), (copy.Version, copy.Kind, copy.Deprecated));
             Assert.IsTrue(copy.IsDevioFile && !copy.IsTesiraFile && !copy.IsAtomFile);
 
             var information = new FirmwareInformation(model, true);

@@ -51,6 +51,9 @@ namespace SolsticeTests
                 WriteLogRestricted("atom ok", null, "AtomType", LogTag.atom);
                 WriteLogRestricted("atom other", null, "OtherType", LogTag.atom);
                 LogRequest("{\"Command\":\"GET /api/Devices\"}");
+                Indent(3);
+                WriteLog("indented", LogTag.scheduling);
+                Indent(0);
 
                 var main = Log("QuickLogger.txt");
                 StringAssert.StartsWith(main, "Tags in this file: (scheduling)");
@@ -60,6 +63,7 @@ namespace SolsticeTests
                 StringAssert.Contains(main, "devio SN9");
                 StringAssert.Contains(main, "atom ok");
                 StringAssert.Contains(main, "[API Request]GET /api/Devices");
+                Assert.AreEqual("   indented", main.Split(Environment.NewLine).Single(line => line.Contains("indented")).Split(" [")[0]);
                 foreach (var unwritten in new[] { "off tag", "discovered", "devio SN3", "atom other", "secret", "split" })
                 {
                     Assert.IsFalse(main.Contains(unwritten), unwritten);

@@ -33,6 +33,20 @@ namespace SolsticeTests
             Assert.AreEqual("none", AppConfig.GetValue("Missing", "none"));
         }
 
+        /// <summary>
+        /// The library is built as this project is, so its gate is open only in a debug build.
+        /// </summary>
+        [TestMethod]
+        public void AppConfig_ReadsTheFileOnlyInDebugBuilds()
+        {
+#if DEBUG
+            Assert.IsTrue(AppConfig.IsAssemblyDebuggable);
+#else
+            Assert.IsFalse(AppConfig.IsAssemblyDebuggable);
+            Assert.AreEqual("none", AppConfig.GetValue("SiteName", "none"));
+#endif
+        }
+
         [TestMethod]
         public void AppConfig_ThrowsOnlyWhenItsSwitchesSaySo()
         {

@@ -60,8 +60,9 @@ namespace MelnoNia.Framework.Data
             Settings = new NameValueCollection(ConfigurationManager.AppSettings);
             Keys = new List<string>(Settings.AllKeys);
             // DebuggableAttribute is read from this library's own assembly, not from the host
-            // application, so the library's build type controls the gate.
-            IsAssemblyDebuggable = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(DebuggableAttribute), false).Any();
+            // application, so the library's build type controls the gate. A release build carries
+            // the attribute too, with the JIT optimizer on.
+            IsAssemblyDebuggable = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(DebuggableAttribute), false).Cast<DebuggableAttribute>().Any(attribute => attribute.IsJITOptimizerDisabled);
         }
         #endregion
 

@@ -55,7 +55,7 @@ namespace MelnoNia.Framework.Models
                 }
                 catch
                 {
-                    //ignore
+                    result = false;
                 }
             }
 

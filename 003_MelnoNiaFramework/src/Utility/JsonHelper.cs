@@ -204,7 +204,7 @@ namespace MelnoNia.Framework.Utility
 					string key = keyValue.Key;
 					object value = keyValue.Value;
 
-					var type = value.GetType();
+					var type = value?.GetType();
 
 					List<string> origParams = new List<string>(currentKeys)
 					{
@@ -213,8 +213,8 @@ namespace MelnoNia.Framework.Utility
 
 					// Object and array values are re-serialized through ToString and parsed again
 					// at the next level, so every nested level is parsed twice; a null JSON value
-					// has no instance here, so it throws and fails the whole bag.
-					ExtractJsonToValues(bag, value.ToString(), origParams);
+					// is passed on as null and recorded as an endpoint.
+					ExtractJsonToValues(bag, value?.ToString(), origParams);
 				}
 			}
 
@@ -273,9 +273,8 @@ namespace MelnoNia.Framework.Utility
 
 		private static bool ThisIsAnArray(string json)
 		{
-			// An empty or all-whitespace string would throw on index 0; callers check for null or
-			// empty first, but whitespace-only text still reaches this and throws.
-			return (json ?? "").TrimStart().ToCharArray()[0] == '[';
+			// An empty or all-whitespace string is not an array.
+			return (json ?? "").TrimStart().StartsWith('[');
 		}
 
 		public static void ExtractKeypathFromJson_DEBUG(string json, out string endpoint, List<string> keypathToBreakOn, params string[] keypath)

@@ -24,15 +24,12 @@ namespace MelnoNia.Framework.Utility
 					passwordValid = Regex.IsMatch(password, PasswordMatchPattern);
 					if (passwordValid == false)
 					{
-						// The reason text says email address even though this validates a
-						// password.
-						reason = "the string: '" + password + "' was not recognized as a valid email address.";
+						reason = "the string: '" + password + "' was not recognized as a valid password.";
 					}
 				}
 				else
 				{
-					// The same message is used for passwords that are too short.
-					reason = string.Format($"the email password length: {password.Length} exceeds the maximum allowed length: {MaxPasswordLength}.");
+					reason = $"the password length: {password.Length} is outside the allowed range: ({MinPasswordLength}, {MaxPasswordLength}).";
 				}
 			}
 			else

@@ -502,8 +502,7 @@ namespace MelnoNia.Framework.Utility
 		private static string AddAdditionalInfo(string text, params LogTag[] tags)
 		{
 			StringBuilder sbAdd = new StringBuilder();
-			// The indentation is added here and again by GetLogIndentation in WriteToLog, so lines
-			// written to a file get it twice.
+			// The indentation is added here once, for every output.
 			sbAdd.Append(_indentFiller, _indentSpaces);
 			bool threading = false;
 			bool date = false;
@@ -1252,7 +1251,7 @@ namespace MelnoNia.Framework.Utility
 
 				using (StreamWriter streamWriter = new StreamWriter(fullPath, true))
 				{
-					streamWriter.WriteLine(GetLogIndentation() + text);
+					streamWriter.WriteLine(text);
 				}
 			}
 		}
