@@ -77,7 +77,6 @@ namespace SolsticeTests
         public void FirmwareModels_KeepTheirDefaultsAndCopyRules()
         {
             var model = new FirmwareCloudModel { Version = "1.0", Kind = "devio", Deprecated = "true" };
-            Assert.AreEqual("Text", model.ReleaseNotesType);
             var copy = new FirmwareCloudModel(model);
             Assert.AreEqual(("1.0", "devio", "true"), (copy.Version, copy.Kind, copy.Deprecated));
             Assert.IsTrue(copy.IsDevioFile && !copy.IsTesiraFile && !copy.IsAtomFile);

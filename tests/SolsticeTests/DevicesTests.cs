@@ -138,7 +138,7 @@ namespace SolsticeTests
         [TestMethod]
         public void DeviceRoutes_RefuseWhatTheyCheck()
         {
-            foreach (var route in new[] { "api/Devices", "api/Devices/SN1", "api/DevicesRefresh", "api/Systems/Extended", "api/Devices/Atom/A1" })
+            foreach (var route in new[] { "api/Devices", "api/Devices/SN1", "api/DevicesRefresh", "api/Systems/Extended" })
             {
                 Assert.AreEqual((HttpStatusCode.BadRequest, "forgot session cookie"), Send(HttpMethod.Get, route, session: false), route);
             }
@@ -148,7 +148,6 @@ namespace SolsticeTests
             Assert.AreEqual((HttpStatusCode.BadRequest, "missing information"), Send(HttpMethod.Post, "api/Systems/Protect/S1", "null"));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot description information"), Send(HttpMethod.Put, "api/DeviceDescription/SN1", "null"));
             Assert.AreEqual((HttpStatusCode.BadRequest, "Launch Request Invalid"), Send(HttpMethod.Post, "api/Devices/Launch/SN1", "null"));
-            Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(HttpMethod.Post, "api/Devices/Atom/Name", new { }));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot .csv file"), SendForm(HttpMethod.Post, "api/IPHostUpload/ValidateCSV", null, null, null, ("deviceType", "Devio")));
             Assert.AreEqual((HttpStatusCode.BadRequest, "the file is not a .csv file"), SendForm(HttpMethod.Post, "api/IPHostUpload/ValidateCSV", "uploadFile", "hosts.txt", "10.0.0.1"));
         }

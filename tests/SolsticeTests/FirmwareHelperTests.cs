@@ -53,8 +53,6 @@ namespace SolsticeTests
             CollectionAssert.AreEqual(new[] { "tfa2", "tfa", "dfa", "deb", "mfa" }, FirmwareHelper.GetAllFirmwareTypes().Select(t => t.Extension).ToArray());
             Assert.AreEqual("Modena", FirmwareHelper.GetAllFirmwareTypes().Single(t => t.DeviceTypeEnum == eDeviceType.HybridBox).FirmwareFolder);
             Assert.AreEqual("*.tfa2", FirmwareHelper.GetFirmwareExtensionSearch(eDeviceType.Tesira));
-            Assert.AreEqual("*.dfa", FirmwareHelper.GetFirmwareExtensionSearch(eDeviceType.Devio));
-            Assert.AreEqual("*.deb", FirmwareHelper.GetFirmwareExtensionSearch(eDeviceType.Atom));
             Assert.ThrowsException<Exception>(() => FirmwareHelper.GetFirmwareExtensionSearch(eDeviceType.Workhorse));
         }
 

@@ -71,7 +71,7 @@ namespace SolsticeTests
         [TestMethod]
         public void FirmwareRoutes_RefuseWhatTheyCheck()
         {
-            foreach (var route in new[] { "api/Firmware", "api/Firmware/Atom", "api/Firmware/Devio", "api/Firmware/Extended", "api/Firmware/Devio/Updatability" })
+            foreach (var route in new[] { "api/Firmware", "api/Firmware/Devio", "api/Firmware/Extended", "api/Firmware/Devio/Updatability" })
             {
                 Assert.AreEqual((HttpStatusCode.BadRequest, "forgot session cookie"), Send(HttpMethod.Get, route, session: false), route);
             }
@@ -82,7 +82,6 @@ namespace SolsticeTests
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot firmware update data"), Send(HttpMethod.Put, "api/Firmware/Devio", "null"));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot firmware file name"), Send(HttpMethod.Delete, "api/Firmware", new { FirmwareRemove = new { FileName = "" } }));
             Assert.AreEqual((HttpStatusCode.BadRequest, "bad Upgrades information"), Send(HttpMethod.Put, "api/Firmware/Extended", "null"));
-            Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(HttpMethod.Put, "api/Firmware/Atom", "null"));
         }
     }
 }

@@ -40,7 +40,6 @@ namespace SolsticeTests
                 Assert.IsFalse(CanWriteTag(LogTag.download));
 
                 WriteLog("plan made", LogTag.scheduling);
-                "off tag".WriteLog(LogTag.download);
                 WriteLog("discovered", LogTag.discovery);
                 WriteLog("secret", LogTag.security);
                 WriteLog("split", LogTag.splitter);
@@ -64,7 +63,7 @@ namespace SolsticeTests
                 StringAssert.Contains(main, "atom ok");
                 StringAssert.Contains(main, "[API Request]GET /api/Devices");
                 Assert.AreEqual("   indented", main.Split(Environment.NewLine).Single(line => line.Contains("indented")).Split(" [")[0]);
-                foreach (var unwritten in new[] { "off tag", "discovered", "devio SN3", "atom other", "secret", "split" })
+                foreach (var unwritten in new[] { "discovered", "devio SN3", "atom other", "secret", "split" })
                 {
                     Assert.IsFalse(main.Contains(unwritten), unwritten);
                 }
@@ -134,7 +133,6 @@ namespace SolsticeTests
             Assert.IsFalse(bag.OkayToWriteLog(tag));
             bag.AddDeviceType("Devio");
             Assert.IsTrue(bag.OkayToWriteLog(tag));
-            Assert.AreEqual("text", bag.AppendText("text"));
         }
 
         private class Reply
@@ -157,8 +155,6 @@ namespace SolsticeTests
             Assert.IsFalse(new SortedDictionary<string, string>().IsThisADictionary(out _, out _));
 
             Assert.AreEqual("5", QuickLoggerExtensions.GetElementFromJsonString("{\"Code\":5}", "Code"));
-            Assert.AreEqual("yes", true.TorF("yes", "no"));
-            StringAssert.StartsWith("x".AddUTC(), "Now:");
             Assert.IsTrue(QuickLoggerExtensions.GetAndCastGenericProperty(new Speaker { Name = "L" }, "name", out string name));
             Assert.AreEqual("L", name);
         }

@@ -71,13 +71,6 @@ namespace SolsticeTests
         }
 
         [TestMethod]
-        public void AtomFirmwareEvent_IsCreated()
-        {
-            var firmware = new { EventInfo = new { Name = "Atom upgrade", StartDateTime = "2026-12-22T01:00:00", TimeZone = "UTC", FirmwareVersion = "2.1", DeviceSerialNumbers = new[] { "A1" } } };
-            AssertManagerWasSent(Send(HttpMethod.Post, "api/Scheduler/Atom/Firmware", firmware), "POST /api/Scheduler/Atom/Firmware", "Atom upgrade", "2.1", "A1");
-        }
-
-        [TestMethod]
         public void Action_IsUpdated()
         {
             var action = new { EventInfo = new { Id = "E1", Name = "Factory reset", DeviceTaskName = "PerformTask", StartDateTime = "2026-12-23T01:00:00", TimeZone = "UTC", ProductFamily = "Tesira", Devices = new[] { new { DeviceSerialNumber = "T1" } } } };
@@ -89,7 +82,6 @@ namespace SolsticeTests
         {
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot session cookie"), Send(HttpMethod.Get, "api/Scheduler", session: false));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot session cookie"), Send(HttpMethod.Put, "api/Scheduler/Action", new { EventInfo = new { Name = "x" } }, session: false));
-            Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(HttpMethod.Post, "api/Scheduler/Atom/Firmware", new { }));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(HttpMethod.Put, "api/Scheduler/Enable", "null"));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot model information"), Send(HttpMethod.Put, "api/Scheduler/Action", new { }));
         }

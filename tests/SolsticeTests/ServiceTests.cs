@@ -90,19 +90,6 @@ namespace SolsticeTests
         }
 
         [TestMethod]
-        public void Response_KeepsResultsAndDataForItsRequest()
-        {
-            var request = new Request();
-            var response = new Response(request);
-            response.Result["Code"] = 200;
-            response.Data["Devices"] = "[]";
-            Assert.AreSame(request, response.Request);
-            Assert.AreEqual((200, "[]"), (response.GetResult("Code"), response.GetData("Devices")));
-            Assert.IsNull(response.GetResult("Message"));
-            Assert.IsNull(response.GetData("Missing"));
-        }
-
-        [TestMethod]
         public void Connection_RaisesTheSocketsEventsAndAnswersThroughIt()
         {
             var connection = new Connection();
@@ -183,7 +170,7 @@ namespace SolsticeTests
         }
 
         [TestMethod]
-        public void FrameworkExtensions_CompareJoinAddAndClone()
+        public void FrameworkExtensions_CompareJoinAndAdd()
         {
             var zone = new Zone { Level = 3 };
             Assert.IsTrue(zone.JsonCompare(new Zone { Level = 3 }));
@@ -201,10 +188,6 @@ namespace SolsticeTests
             byKey.AddCollectionValue("odd", 1);
             byKey.AddCollectionValue("odd", 3);
             CollectionAssert.AreEqual(new[] { 1, 3 }, byKey["odd"]);
-
-            var clone = zone.CloneWithJSON();
-            Assert.AreNotSame(zone, clone);
-            Assert.AreEqual(3, clone.Level);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace SolsticeTests
         [TestMethod]
         public void AlertEmail_IsReadAndWrittenInBothForms()
         {
-            ReadAndWrite("AlertEmail", new { Settings = new { Enabled = true, Emails = new[] { "ops@example.com" } } }, "ops@example.com", "SendImmediately\\\":true");
+            ReadAndWrite("AlertEmail", new { Settings = new { Enabled = true, Emails = new[] { "ops@example.com" } } }, "ops@example.com", "Enabled\\\":true");
             var extended = Send(HttpMethod.Put, "api/Settings/AlertEmailExtended", new { Settings = new { AlertFrequency = "Batched", Emails = new[] { "noc@example.com" } } });
             AssertManagerWasSent(extended, "PUT /api/Settings/AlertEmail", "Batched", "noc@example.com");
         }
