@@ -88,7 +88,7 @@ namespace SolsticeRestApi.Controllers
 
                         var fullReceive = false;
                         var response = new ArraySegment<byte>(new byte[ResponseBufferLength]);
-                        using var buildBytes = new System.IO.MemoryStream();
+                        using var buildBytes = new MemoryStream();
 
                         // Loops until EndOfMessage, collecting each chunk's bytes; the whole reply
                         // is decoded once, so a chunk boundary cannot split a UTF-8 character.
