@@ -100,6 +100,10 @@ namespace SolsticeTests
             manager.SaveBackup(loaded, backup);
             Assert.AreEqual("amp 1, amp 2", new NoteSerializer().Deserialize(backup).Text);
             CollectionAssert.AreEqual(new[] { "BeforeLoaded", "BeforeSaved", "AfterSaved", "AfterLoaded:rack", "BeforeSaved", "AfterSaved", "BeforeLoaded", "AfterLoaded:rack" }, events);
+
+            loaded.Text = "amp 3";
+            manager.Save();
+            Assert.AreEqual("amp 3", new NoteSerializer().Deserialize(path).Text, "a backup leaves the document on its own file");
         }
 
         [TestMethod]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using MelnoNia.Framework.Models;
 using MelnoNia.Framework.Utility;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -23,6 +24,20 @@ namespace SolsticeTests
             CollectionAssert.AreEqual(new[] { "Mudd", null, "52" }, values.Select(value => value.Value).ToArray());
             Assert.IsTrue(JsonHelper.ExtractJsonToValues("{\"Note\":\" \",\"Age\":52}", out values, out errors), string.Join(";", errors));
             CollectionAssert.AreEqual(new[] { " ", "52" }, values.Select(value => value.Value).ToArray());
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                var json = "{\"Title\":\"[draft] Mix\",\"Gain\":1.5,\"Muted\":true,\"Since\":\"2026-07-01T10:00:00\",\"Tags\":[\"{live}\"]}";
+                Assert.IsTrue(JsonHelper.ExtractJsonToValues(json, out values, out errors, false), string.Join(";", errors));
+                CollectionAssert.AreEqual(new[] { "[draft] Mix", "1.5", "true", "2026-07-01T10:00:00", "{live}" }, values.Select(value => value.Value).ToArray());
+                Assert.IsTrue(JsonHelper.ExtractKeypathFromJson(json, out var since, "Since"));
+                Assert.AreEqual("2026-07-01T10:00:00", since);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             var validator = new PasswordValidator { MinPasswordLength = 8, PasswordMatchPattern = "[0-9]" };
             Assert.AreEqual((false, "the password length: 6 is outside the allowed range: (8, 64)."), validator.ValidatePassword("abcdef"));

@@ -155,6 +155,8 @@ namespace SolsticeTests
             Assert.IsFalse(new SortedDictionary<string, string>().IsThisADictionary(out _, out _));
 
             Assert.AreEqual("5", QuickLoggerExtensions.GetElementFromJsonString("{\"Code\":5}", "Code"));
+            Assert.IsNull(QuickLoggerExtensions.GetElementFromJsonString("{\"Code\":5}", "Command"));
+            StringAssert.StartsWith("Rebooted".AddUTC(), "Rebooted Now:");
             Assert.IsTrue(QuickLoggerExtensions.GetAndCastGenericProperty(new Speaker { Name = "L" }, "name", out string name));
             Assert.AreEqual("L", name);
         }

@@ -76,6 +76,8 @@ namespace SolsticeTests
             Assert.IsNull(ResourceHelper.GetEmbeddedResourceToString("missing.txt", Tests, eResourceFinder.findAny));
             var assembly = Tests;
             CollectionAssert.AreEqual("hello from a resource"u8.ToArray(), ResourceHelper.GetEmbeddedResourceAsBytes("greeting.txt", ref assembly, eResourceFinder.findAny));
+            CollectionAssert.AreEqual(new byte[] { 0, 255, 16, 128 }, ResourceHelper.GetEmbeddedResourceAsBytes("Chime.bin", ref assembly, eResourceFinder.findAssembly));
+            Assert.IsNull(ResourceHelper.GetEmbeddedResourceAsBytes("Missing.bin", ref assembly, eResourceFinder.findAssembly));
         }
 
         [TestMethod]

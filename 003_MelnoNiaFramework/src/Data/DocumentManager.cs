@@ -170,6 +170,9 @@ namespace MelnoNia.Framework.Data
         {
             if (document != null && !string.IsNullOrEmpty(filePath))
             {
+                // The document keeps its own path; only this write goes to the backup path.
+                var documentFilePath = document.FilePath;
+                var documentFileName = document.FileName;
                 document.FilePath = Path.GetDirectoryName(filePath);
                 document.FileName = Path.GetFileName(filePath);
 
@@ -182,6 +185,8 @@ namespace MelnoNia.Framework.Data
                     // If the backup save fails, we shouldn't throw an exception.
                     // It's better to ignore this and allow the process to go forward.
                 }
+                document.FilePath = documentFilePath;
+                document.FileName = documentFileName;
             }
         }
 

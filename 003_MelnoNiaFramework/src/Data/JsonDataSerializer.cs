@@ -76,7 +76,7 @@ namespace MelnoNia.Framework.Data
         [System.Diagnostics.Conditional("DEBUG")]
         public void DumpJsonData(string jsonMessage, bool dumpToConsole = false)
         {
-            // a non-empty jsonMessage may be written to the console
+            // a non-empty jsonMessage is written to the console, or else to the debugger
             if (!String.IsNullOrEmpty(jsonMessage))
             {
                 // convert it to readable format.
@@ -91,6 +91,10 @@ namespace MelnoNia.Framework.Data
                     if (dumpToConsole)
                     {
                         Console.WriteLine(chunk);
+                    }
+                    else
+                    {
+                        System.Diagnostics.Debug.WriteLine(chunk);
                     }
                 }
             }

@@ -195,7 +195,7 @@ namespace MelnoNia.Framework.Utility
 		{
 			bool success = true;
 
-			var jsonDict = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
+			var jsonDict = JsonConvert.DeserializeObject<Dictionary<string, object>>(json, TextSettings);
 
 			if (jsonDict.Count > 0)
 			{
@@ -213,8 +213,12 @@ namespace MelnoNia.Framework.Utility
 
 					// Object and array values are re-serialized through ToString and parsed again
 					// at the next level, so every nested level is parsed twice; a null JSON value
-					// is passed on as null and recorded as an endpoint.
-					ExtractJsonToValues(bag, value?.ToString(), origParams);
+					// is passed on as null and recorded as an endpoint. A JSON string is an
+					// endpoint as it stands, even when its text looks like an array or object.
+					if (value == null || value is string)
+						ProcessAsEndpoint(bag, (string)value, origParams);
+					else
+						ExtractJsonToValues(bag, ValueText(value), origParams);
 				}
 			}
 
@@ -229,7 +233,7 @@ namespace MelnoNia.Framework.Utility
 			}
 			else
 			{
-				JArray jsonArray = JArray.Parse(json);
+				JArray jsonArray = JsonConvert.DeserializeObject<JArray>(json, TextSettings);
 
 
 				// Indices become path segments as text, so {"a":[5,6]} yields ["a","0"]=5 and
@@ -243,9 +247,28 @@ namespace MelnoNia.Framework.Utility
 						$"{arrayIndex}"
 					};
 
-					ExtractJsonToValues(bag, element.ToString(), origParams);
+					if (element.Type == JTokenType.String)
+						ProcessAsEndpoint(bag, (string)element, origParams);
+					else
+						ExtractJsonToValues(bag, ValueText(element), origParams);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Dates stay the text they were sent as, so no culture reformats them.
+		/// </summary>
+		private static readonly JsonSerializerSettings TextSettings = new JsonSerializerSettings { DateParseHandling = DateParseHandling.None };
+
+		/// <summary>
+		/// A value's text: a string, object or array as it reads, and a number or bool in its JSON
+		/// form, not the current culture's. A null value throws, as ToString does.
+		/// </summary>
+		private static string ValueText(object value)
+		{
+			if (value is JValue jsonValue && jsonValue.Type != JTokenType.Null)
+				value = jsonValue.Value;
+			return value is bool || value is IFormattable ? JsonConvert.ToString(value) : value.ToString();
 		}
 
 		private static bool ThisIsAnObject(string json)
@@ -361,7 +384,7 @@ namespace MelnoNia.Framework.Utility
 					{
 						if (index > -1)
 						{
-							var jsonArray = JArray.Parse(json);
+							var jsonArray = JsonConvert.DeserializeObject<JArray>(json, TextSettings);
 
 							if (jsonArray != null)
 							{
@@ -371,7 +394,7 @@ namespace MelnoNia.Framework.Utility
 									origParams = new List<string>(currentKeys);
 									origParams.Add(currentAttempted ?? String.Empty);
 
-									ExtractKeypathFromJson(element.ToString(), ref success, origParams, ref endpoint, fullKeypath);
+									ExtractKeypathFromJson(ValueText(element), ref success, origParams, ref endpoint, fullKeypath);
 								}
 							}
 						}
@@ -381,7 +404,7 @@ namespace MelnoNia.Framework.Utility
 				{
 					string currentAttempted = fullKeypath[currentKeys.Count];
 
-					var jsonDict = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
+					var jsonDict = JsonConvert.DeserializeObject<Dictionary<string, object>>(json, TextSettings);
 
 					if (jsonDict.Count > 0)
 					{
@@ -399,7 +422,7 @@ namespace MelnoNia.Framework.Utility
 
 								// A null value throws on ToString here, and the catch reports the
 								// lookup as not found.
-								ExtractKeypathFromJson(value.ToString(), ref success, origParams, ref endpoint, fullKeypath);
+								ExtractKeypathFromJson(ValueText(value), ref success, origParams, ref endpoint, fullKeypath);
 								break;
 							}
 						}

@@ -14,7 +14,7 @@ namespace MelnoNia.Framework.Utility
 		public const string ScheduleDateFormat = "MM-dd-yyyy HH:mm";
 		public static string AddUTC(this string text)
 		{
-			return "Now:" + DateTime.Now.ToString(ScheduleDateFormat) + " UTC:" + DateTime.UtcNow.ToString(ScheduleDateFormat);
+			return text + " Now:" + DateTime.Now.ToString(ScheduleDateFormat) + " UTC:" + DateTime.UtcNow.ToString(ScheduleDateFormat);
 		}
 
 		public static void WriteLog(this string text, params LogTag[] tags)
@@ -30,15 +30,14 @@ namespace MelnoNia.Framework.Utility
 		public static string GetElementFromJsonString(string json, string key)
 		{
 			// Reads the key twice, once through dynamic and once through JObject, and logs to
-			// MONITOR if the two string forms differ. A missing key leaves val null, and the
-			// Equals call then throws.
+			// MONITOR if the two string forms differ. A missing key gives null.
 			dynamic obj = JObject.Parse(json);
 			string val = obj[key];
 
 			var d = JObject.Parse(json);
 
 			string strVal = Convert.ToString(d[key]);
-			if (val.Equals(strVal) == false)
+			if (val?.Equals(strVal) == false)
 			{
 				("GetElementFromJsonString VALUE NOT THE SAME (" + val + " vs " + strVal + ")").WriteLog(LogTag.MONITOR);
 			}

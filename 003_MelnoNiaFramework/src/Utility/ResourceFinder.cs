@@ -17,5 +17,6 @@ namespace MelnoNia.Framework.Utility
         json,
         txt,
         resx,
+        bin,
     };
 }

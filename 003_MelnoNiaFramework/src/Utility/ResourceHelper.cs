@@ -276,13 +276,17 @@ public static class ResourceHelper
         eResourceFinder finder)
     {
         string? fullResourceName = GetEmbeddedResourceNameAndAssembly(resourceName, ref assembly,
-            finder, eResourceExtension.txt);
+            finder, eResourceExtension.bin);
         if (string.IsNullOrWhiteSpace(fullResourceName))
         {
             return null;
         }
 
         using System.IO.Stream? stream = assembly.GetManifestResourceStream(fullResourceName);
+        if (stream == null)
+        {
+            return null;
+        }
         // This reads the whole stream in one call sized to its Length, which works for manifest
         // resource streams whose length is known.
         byte[] ret = new byte[stream.Length];
@@ -339,9 +343,9 @@ public static class ResourceHelper
         eResourceFinder finder, 
         eResourceExtension ext)
     {
-        // The name is lowercased and trimmed before matching; the search then compares against
-        // lowercased manifest names with EndsWith.
-        resourceName = AdjustExtension(resourceName.ToLower().Trim(), ext);
+        // The name is trimmed; the search below compares it lowercased against lowercased
+        // manifest names, while findAssembly keeps its case for the exact manifest name.
+        resourceName = AdjustExtension(resourceName.Trim(), ext);
         if (assembly == null)
         {
             assembly = Assembly.GetCallingAssembly();
@@ -362,9 +366,9 @@ public static class ResourceHelper
                 string lowerName = FormatResourceName(resourceName.ToLower());
                 if ((finder == eResourceFinder.findAssemblyMatch) || (finder == eResourceFinder.findAny))
                 {
-                    // FirstOrDefault on a suffix match takes the first hit, so "a.txt" can also
-                    // match "data.txt" if that name is listed first.
-                    fullResourceName = assembly.GetManifestResourceNames().FirstOrDefault(n => n.ToLower().EndsWith(lowerName));
+                    // The match must start at a dot or the name's start, so "a.txt" does not match
+                    // "data.txt".
+                    fullResourceName = assembly.GetManifestResourceNames().FirstOrDefault(n => ("." + n.ToLower()).EndsWith("." + lowerName));
                 }
                 if (fullResourceName == null)
                 {
@@ -373,7 +377,7 @@ public static class ResourceHelper
                         // GetExecutingAssembly here is this helper library, which serves as the
                         // fallback store of shared resources.
                         var library = Assembly.GetExecutingAssembly();
-                        fullResourceName = library.GetManifestResourceNames().FirstOrDefault(n => n.ToLower().EndsWith(lowerName));
+                        fullResourceName = library.GetManifestResourceNames().FirstOrDefault(n => ("." + n.ToLower()).EndsWith("." + lowerName));
                         if (fullResourceName != null)
                         {
                             // The ref assembly is swapped only when the library holds the match,
@@ -407,6 +411,9 @@ public static class ResourceHelper
                 {
                     throw new Exception("AdjustExtension - invalid extension on : " + resourceName);
                 }
+                break;
+            case eResourceExtension.bin:
+                // Binary resources keep whatever extension they have.
                 break;
             case eResourceExtension.resx:  
                 if (resourceName.EndsWith(".resx"))
