@@ -487,11 +487,9 @@ namespace Solstice.Common
         {
             var version = string.Empty;
             //Matches "DevioCr1_v or DevioSCR_v" -Plus version number"
-            var reg = @"(DevioCr1_|DevioSCR_)\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}" + "|(.dfa)";
+            var reg = @"(DevioCr1_|DevioSCR_)\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}" + "(.dfa)";
             //Replace Pattern
             var replacePattern = @"(DevioCr1_|DevioSCR_)|(.dfa)";
-            // The pattern's "|(.dfa)" branch lets any name containing a character followed by
-            // "dfa" match. The result is then the name with only the prefix and extension removed.
             if (System.Text.RegularExpressions.Regex.IsMatch(fileName, reg))
             {
                 version = System.Text.RegularExpressions.Regex.Replace(fileName, replacePattern, string.Empty);
@@ -504,7 +502,7 @@ namespace Solstice.Common
         {
             var version = string.Empty;
             //Matches "atom_v - Plus version number"
-            var reg = @"(atom_)\d{1,7}\.\d{1,7}\.\d{1,7}\.\d{1,7}" + @"|(.deb)";
+            var reg = @"(atom_)\d{1,7}\.\d{1,7}\.\d{1,7}\.\d{1,7}" + @"(.deb)";
             //Replace Pattern
             var replacePattern = @"(atom_)|(.deb)";
             if (System.Text.RegularExpressions.Regex.IsMatch(fileName, reg))

@@ -35,6 +35,8 @@ namespace SolsticeTests
             Assert.AreNotSame(source.AtomNetworkOptions.DiscoveryOptions.Authentications[0], target.AtomNetworkOptions.DiscoveryOptions.Authentications[0]);
             Assert.AreEqual(0, target.DynasoundNetworkOptions.SNMPTimeoutInMs);
             Assert.AreEqual(source.DynasoundNetworkOptions, target.DynasoundNetworkOptions);
+            target.DynasoundNetworkOptions.DiscoveryOptions.DeviceConfigInfo[0].SerialNumber = "edited";
+            Assert.AreEqual("D1", source.DynasoundNetworkOptions.DiscoveryOptions.DeviceConfigInfo[0].SerialNumber);
             CollectionAssert.AreEqual(new[] { "10.0.0.8" }, target.HybridBoxNetworkOptions.DiscoveryOptions.IpAddresses);
             source.NetworkInterfaces[0].IpAddress = "changed";
             Assert.AreEqual("10.0.0.2", target.NetworkInterfaces.Single().IpAddress);

@@ -618,9 +618,9 @@ namespace Solstice.Common.Models
 
         public override int GetHashCode()
         {
-            // Uses only Enabled and Count, so it stays consistent with set-style equality whenever
-            // the counts match; unequal counts can still compare equal but hash differently.
-            return Tuple.Create(enabled, DeviceConfigInfo.Count).GetHashCode();
+            // Uses only Enabled and the count of distinct entries, so it stays consistent with
+            // set-style equality.
+            return Tuple.Create(enabled, DeviceConfigInfo.Distinct().Count()).GetHashCode();
         }
 
         public bool Enabled
@@ -645,9 +645,7 @@ namespace Solstice.Common.Models
 
             foreach (var segmentDevice in newOptions.DeviceConfigInfo)
             {
-                // Entries are added by reference, so both options objects share the same
-                // DeviceConfigInfo instances.
-                DeviceConfigInfo.Add(segmentDevice);
+                DeviceConfigInfo.Add(new DeviceConfigInfo { IPv4Address = segmentDevice.IPv4Address, SerialNumber = segmentDevice.SerialNumber, ReportWhenMissing = segmentDevice.ReportWhenMissing });
             }
         }
     }
