@@ -149,6 +149,12 @@ namespace SolsticeRestApi
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
         {
+            // The developer error page comes first, so it wraps every later step in Development.
+            if (env.IsDevelopment())
+            {
+                app.UseDeveloperExceptionPage();
+            }
+
             // UseDefaultFiles must precede UseStaticFiles so "/" is rewritten to the index file
             // before static serving.
             app.UseDefaultFiles();
@@ -170,11 +176,10 @@ namespace SolsticeRestApi
                 endpoints.MapControllers();
             });
 
-            // Swagger and the developer error page are added only in Development and after the
-            // endpoints, so they handle only requests no endpoint matched.
+            // Swagger is added only in Development and after the endpoints, so it handles only
+            // requests no endpoint matched.
             if (env.IsDevelopment())
             {
-                app.UseDeveloperExceptionPage();
                 app.UseSwagger();
                 app.UseSwaggerUI(options =>
                 {

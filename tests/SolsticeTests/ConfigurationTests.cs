@@ -105,10 +105,11 @@ namespace SolsticeTests
             var response = Client.Send(request);
             var reply = (response.StatusCode, response.Content.ReadAsStringAsync().Result);
             AssertManagerWasSent(reply, "POST /api/Devices/Tesira/Layout/Import/{id}", "Room1.TMF", "room1.cdi", "\"Overwrite\":\"true\"");
-            Assert.AreEqual("layout", File.ReadAllText(SentValue(reply, "Filepath")));
-            Assert.AreEqual("cdi", File.ReadAllText(SentValue(reply, "CdiFilepath")));
-            File.Delete(SentValue(reply, "Filepath"));
-            File.Delete(SentValue(reply, "CdiFilepath"));
+            foreach (var sentPath in new[] { SentValue(reply, "Filepath"), SentValue(reply, "CdiFilepath") })
+            {
+                StringAssert.StartsWith(sentPath, Path.GetTempPath());
+                Assert.IsFalse(File.Exists(sentPath), "the uploads are removed once the manager has answered");
+            }
         }
 
         [TestMethod]

@@ -26,6 +26,7 @@ namespace SolsticeTests
             AssertManagerWasSent(Send(HttpMethod.Get, "api/Settings/AlertEmail"), "\"ApiVersion\":\"\"");
             Assert.AreEqual((HttpStatusCode.BadRequest, "No credentials provided."), Send(HttpMethod.Post, "api/Login", "null", session: false));
             Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(HttpMethod.Put, "api/User/info", "null"));
+            Assert.AreEqual((HttpStatusCode.BadRequest, "forgot device network settings"), Send(HttpMethod.Put, "api/DeviceNetworkSettings/SN1", "{\"DeviceNetworkSettings\":null}"));
             foreach (var (method, route) in new[] { (HttpMethod.Post, "api/AssetGroup"), (HttpMethod.Put, "api/AssetGroup"), (HttpMethod.Put, "api/AssetGroup/Assign"), (HttpMethod.Delete, "api/AssetGroup") })
             {
                 Assert.AreEqual((HttpStatusCode.BadRequest, "forgot data"), Send(method, route, "null"), route);
@@ -42,7 +43,6 @@ namespace SolsticeTests
             var layout = JObject.Parse(Client.Send(request).Content.ReadAsStringAsync().Result);
             Assert.AreEqual("", layout.Value<string>("CdiFilename"));
             Assert.AreEqual("", layout.Value<string>("CdiFilepath"));
-            File.Delete(layout.Value<string>("Filepath"));
 
             var dot1x = SendForm(HttpMethod.Put, "api/Device8021X/Configuration/SN3", "VoIPSlot2_RootCertificate", "root.pem", "ROOT",
                 ("Interface0", "{\"Interface\":\"voip\",\"Method\":null,\"Slot\":\"2\"}"));
@@ -87,7 +87,8 @@ namespace SolsticeTests
             Assert.AreEqual(401, ((StatusCodeResult)unauthorized.Report("401", "")).StatusCode);
             Assert.AreEqual("None realm=SageVue", unauthorized.Response.Headers["WWW-Authenticate"].ToString());
 
-            Assert.AreEqual(462, ((StatusCodeResult)new ReportingController().Report("406", "")).StatusCode);
+            Assert.AreEqual(406, ((StatusCodeResult)new ReportingController().Report("406", "")).StatusCode);
+            Assert.AreEqual(500, ((StatusCodeResult)new ReportingController().Report("0", "")).StatusCode, "no usable reply is a server error");
 
             var unlisted = new ReportingController();
             Assert.IsInstanceOfType(unlisted.Report("418", ""), typeof(UnauthorizedResult));

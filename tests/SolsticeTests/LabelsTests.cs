@@ -66,8 +66,8 @@ namespace SolsticeTests
             var reply = SendForm(HttpMethod.Post, "api/Backup", "document", "site.backup", "backup contents");
             AssertManagerWasSent(reply, "GET /api/Backup", "site.backup");
             var tempFilePath = JObject.Parse(reply.Body).Value<string>("tempFilePath");
-            Assert.AreEqual("backup contents", File.ReadAllText(tempFilePath));
-            File.Delete(tempFilePath);
+            StringAssert.StartsWith(tempFilePath, Path.GetTempPath());
+            Assert.IsFalse(File.Exists(tempFilePath), "the upload is removed once the manager has answered");
         }
 
         [TestMethod]

@@ -68,7 +68,7 @@ namespace SolsticeRestApi.Controllers
 					// write the form file to a local temporary file for processing by the manager
 					tempFilePath = Path.GetTempFileName();
 					// The stream is closed before the manager is asked to read the file; the temp
-					// file is not deleted in this method.
+					// file is deleted once the manager has answered.
 					using (var stream = new FileStream(tempFilePath, FileMode.Create)) { await documentFile.CopyToAsync(stream); }
 				}
 
@@ -88,6 +88,13 @@ namespace SolsticeRestApi.Controllers
 			{
 				// Undefined Server Error -- 500 error
 				return StatusCode(500);
+			}
+			finally
+			{
+				if (!string.IsNullOrEmpty(tempFilePath))
+				{
+					System.IO.File.Delete(tempFilePath);
+				}
 			}
 
 		}

@@ -36,9 +36,7 @@ namespace SolsticeRestApi.Controllers
                 {
                     return BadRequest("forgot device id");
                 }
-                // Only the outer package is checked. A null inner DeviceNetworkSettings is
-                // dereferenced inside the helper, and that is caught there.
-                if (deviceNetworkSettings == null)
+                if (deviceNetworkSettings?.DeviceNetworkSettings == null)
                 {
                     return BadRequest("forgot device network settings");
                 }
@@ -76,8 +74,8 @@ namespace SolsticeRestApi.Controllers
             {
             }
 
-            // Any exception, including a null settings model, reports failure with status code 0,
-            // an empty message and no errors, instead of a 500.
+            // Any exception reports failure with status code 0, an empty message and no errors,
+            // which ReportFailure answers with a 500.
             return (false, 0, String.Empty, new System.Collections.Generic.Dictionary<string, string>());
         }
     }

@@ -70,10 +70,8 @@ public class DeviceVoIPController : SolsticeController
                 UserName = string.Empty,
                 Password = string.Empty 
             };
-            if (credentialsPackage != null)
+            if (credentialsPackage != null && credentialsPackage.Credentials != null)
             {
-                // Only a null package is guarded; a package whose Credentials member is null
-                // throws here and ends up as the 500 above.
                 credentials.UserName = credentialsPackage.Credentials.UserName;
                 credentials.Password = credentialsPackage.Credentials.Password;
             }
@@ -145,9 +143,8 @@ public class DeviceVoIPController : SolsticeController
                 UserName = string.Empty,
                 Password = string.Empty
             };
-            if (credentialsPackage != null)
+            if (credentialsPackage != null && credentialsPackage.Credentials != null)
             {
-                // A package whose Credentials member is null throws here and is returned as a 500.
                 credentials.UserName = credentialsPackage.Credentials.UserName;
                 credentials.Password = credentialsPackage.Credentials.Password;
             }

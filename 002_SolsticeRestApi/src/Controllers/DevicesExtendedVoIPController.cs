@@ -41,9 +41,7 @@ namespace SolsticeRestApi.Controllers
                     UserName = string.Empty,
                     Password = string.Empty
                 };
-                // Only the package itself is checked for null here; its Credentials member is read
-                // without a check.
-                if (credentialsPackage != null)
+                if (credentialsPackage != null && credentialsPackage.Credentials != null)
                 {
                     credentials.UserName = credentialsPackage.Credentials.UserName;
                     credentials.Password = credentialsPackage.Credentials.Password;
@@ -91,7 +89,7 @@ namespace SolsticeRestApi.Controllers
                     UserName = string.Empty,
                     Password = string.Empty
                 };
-                if (credentialsPackage != null)
+                if (credentialsPackage != null && credentialsPackage.Credentials != null)
                 {
                     credentials.UserName = credentialsPackage.Credentials.UserName;
                     credentials.Password = credentialsPackage.Credentials.Password;
@@ -154,7 +152,7 @@ namespace SolsticeRestApi.Controllers
                 
             }
             // Reached only when the manager call throws.
-            return View();
+            return StatusCode(500);
         }
     }
 }

@@ -199,9 +199,10 @@ public class LayoutController : SolsticeController
     )
     {
         string tempLayoutFilePath = string.Empty;
-        // The extension and base-name checks use the current culture and ignore case, so "A.TMF"
-        // is accepted as a ".tmf" file.
-        StringComparison ignoreCase = StringComparison.CurrentCultureIgnoreCase;
+        string tempCdiFilePath = string.Empty;
+        // The extension and base-name checks ignore case in any culture, so "A.TMF" is accepted
+        // as a ".tmf" file.
+        StringComparison ignoreCase = StringComparison.OrdinalIgnoreCase;
         const string layoutFileExtension = ".tmf";
         const string cdiFileExtension = ".cdi";
 
@@ -246,7 +247,6 @@ public class LayoutController : SolsticeController
             }
 
             string cdiFilename = string.Empty;
-            string tempCdiFilePath = string.Empty;
 
             // A cdi file is optional, and a mismatched one is silently dropped rather than
             // rejected. It is kept only when it has a ".cdi" extension and the same base name as
@@ -262,8 +262,6 @@ public class LayoutController : SolsticeController
                     string.Equals(layoutFilenameBase, cdiFilenameBase, ignoreCase) &&
                     string.Equals(cdiFilenameExtension, cdiFileExtension, ignoreCase))
                 {
-                    // Unlike the firmware import, neither temp file made here is deleted after the
-                    // manager call, so each import leaves its temp files behind.
                     cdiFilename = givenCdiFilename;
                     tempCdiFilePath = Path.GetTempFileName();
 
@@ -299,6 +297,18 @@ public class LayoutController : SolsticeController
         catch (Exception)
         {
             return StatusCode(500); // Internal server error.
+        }
+        finally
+        {
+            // As with the firmware import, the temp files are deleted once the manager has
+            // answered, on every path.
+            foreach (string tempFilePath in new[] { tempLayoutFilePath, tempCdiFilePath })
+            {
+                if (!string.IsNullOrEmpty(tempFilePath))
+                {
+                    System.IO.File.Delete(tempFilePath);
+                }
+            }
         }
     }
 

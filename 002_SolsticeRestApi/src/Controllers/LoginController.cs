@@ -19,11 +19,11 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 // The log line runs before validation; a missing package reaches the 400 check below.
-                QuickLogger.WriteLog($"{"POST /api/Login"} ({credentials?.Credentials.UserName}, {QuickLogger.ObscurePassword(credentials?.Credentials.Password)})", QuickLogger.LogTag.RestApi);
+                QuickLogger.WriteLog($"{"POST /api/Login"} ({credentials?.Credentials?.UserName}, {QuickLogger.ObscurePassword(credentials?.Credentials?.Password)})", QuickLogger.LogTag.RestApi);
 
                 // An empty user name or an empty password is refused without contacting the
                 // manager.
-                if (string.IsNullOrEmpty(credentials?.Credentials.UserName) || string.IsNullOrEmpty(credentials.Credentials.Password))
+                if (string.IsNullOrEmpty(credentials?.Credentials?.UserName) || string.IsNullOrEmpty(credentials.Credentials.Password))
                 {
                     return BadRequest("No credentials provided.");
                 }
@@ -54,7 +54,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 // Same rule as plain login; the rest of the MFA package is not checked here.
-                if (string.IsNullOrEmpty(credentials?.Credentials.UserName) || string.IsNullOrEmpty(credentials.Credentials.Password))
+                if (string.IsNullOrEmpty(credentials?.Credentials?.UserName) || string.IsNullOrEmpty(credentials.Credentials.Password))
                 {
                     return BadRequest("No credentials provided.");
                 }

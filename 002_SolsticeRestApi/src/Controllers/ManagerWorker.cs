@@ -124,8 +124,8 @@ namespace SolsticeRestApi.Controllers
                 return new ValueTuple<bool, int, string, Dictionary<string, string>>(false, 500, exception.Message, new Dictionary<string, string>());
             }
 
-            // Reached when the socket did not open or the reply lacked Code or Data. Code 0 falls
-            // through to Unauthorized in ReportFailure.
+            // Reached when the socket did not open or the reply lacked Code or Data. Code 0 becomes
+            // a 500 in ReportFailure.
             return new ValueTuple<bool, int, string, Dictionary<string, string>>(false, 0, string.Empty, new Dictionary<string, string>());
         }
     }

@@ -57,6 +57,8 @@ namespace SolsticeRestApi.Controllers
                 case 403:
                     return StatusCode(403);
 
+                // Code 0 comes from a call that threw or a reply that could not be used.
+                case 0:
                 case 500:
                     return StatusCode(500);
 
@@ -70,13 +72,12 @@ namespace SolsticeRestApi.Controllers
                     return StatusCode(462);
 
                 case 406:
-                    return StatusCode(462);
+                    return StatusCode(406);
 
                 case 409:
                     return StatusCode(409);
 
-                // Any unlisted code, including 0 from an unusable reply, becomes 401 without the
-                // authenticate header.
+                // Any unlisted code becomes 401 without the authenticate header.
                 default:
                     return Unauthorized();
             }
@@ -89,7 +90,8 @@ namespace SolsticeRestApi.Controllers
         /// <returns></returns>
         protected async Task<(bool Succeeded, int Code, string Response, Dictionary<string, string> Values)> AskManagerToDoWork(object work)
         {
-            // Default result when the worker throws: failure, code 0 and an empty dictionary.
+            // Default result when the worker throws: failure, code 0 (a 500 in ReportFailure) and
+            // an empty dictionary.
             var result = new ValueTuple<bool, int, string, Dictionary<string, string>>(false, 0, string.Empty, new Dictionary<string, string>());
 
             try

@@ -4,8 +4,7 @@ using OriginatorModel = Solstice.Common.Profiles.OriginatorModel;
 namespace SolsticeRestApi.Models
 {
 	/// <summary>
-	/// The three lists below are private get-only properties, so JSON serialization never reads or
-	/// writes them and they stay empty.
+	/// A fault profile as it is read back, with its asset groups, emails and SMS numbers.
 	/// </summary>
 	public class FaultProfileGetModel
 	{
@@ -28,14 +27,14 @@ namespace SolsticeRestApi.Models
 		/// <summary>
 		/// Gets the list of Asset Groups
 		/// </summary>
-		private List<string> AssetGroups { get; } = new List<string>();
+		public List<string> AssetGroups { get; } = new List<string>();
 		/// <summary>
 		/// Gets the list of Email addresses
 		/// </summary>
-		private List<string> Emails { get; } = new List<string>();
+		public List<string> Emails { get; } = new List<string>();
 		/// <summary>
 		/// Gets the list of SMS numbers
 		/// </summary>
-		private List<SMSDestination> SMS { get; } = new List<SMSDestination>();
+		public List<SMSDestination> SMS { get; } = new List<SMSDestination>();
 	}
 }

@@ -68,17 +68,17 @@ namespace SolsticeRestApi.Models
         /// <summary>
         /// The issue message
         /// </summary>
-        public string Message { get; private set; }
+        public string Message { get; set; }
 
         /// <summary>
         /// The issue type
         /// </summary>
-        public string IssueType { get; private set; }
+        public string IssueType { get; set; }
 
         /// <summary>
         /// The issue code
         /// </summary>
-        public string Code { get; private set; }
+        public string Code { get; set; }
     }
 
     /// <summary>
