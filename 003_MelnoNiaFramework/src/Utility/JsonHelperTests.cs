@@ -532,10 +532,10 @@ namespace MelnoNia.Framework.Utility
 			// string must succeed.
 			Assert.IsTrue(JsonHelper.ExtractKeypathFromJson(emptyStringJson, out var result), "fail");
 			List<string> emptyList = new List<string>();
-			string emptyListJson = JsonConvert.SerializeObject(emptyString);
+			string emptyListJson = JsonConvert.SerializeObject(emptyList);
 			Assert.IsTrue(JsonHelper.ExtractKeypathFromJson(emptyListJson, out result), "fail");
 			var emptyObject = new EmptyClassForJsonExtract();
-			string emptyObjectJson = JsonConvert.SerializeObject(emptyString);
+			string emptyObjectJson = JsonConvert.SerializeObject(emptyObject);
 			Assert.IsTrue(JsonHelper.ExtractKeypathFromJson(emptyObjectJson, out result), "fail");
 		}
 

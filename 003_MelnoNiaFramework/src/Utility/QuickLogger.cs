@@ -642,7 +642,7 @@ namespace MelnoNia.Framework.Utility
 		public static List<string> ValidateSerialsForTag(LogTag logTag, List<string> serialsToValidate)
 		{
 			var validSerials = new List<string>();
-			if (GetValidSerialsForTag(logTag, out List<string> serialTags))
+			if (GetValidSerialsForTag(logTag, out List<string> serialTags) && serialTags.Count > 0)
 			{
 				if (serialTags.Count > 0)
 				{
@@ -835,12 +835,11 @@ namespace MelnoNia.Framework.Utility
 
 				if (tagRestrict.Count > 0)
 				{
-					// All tags are passed here, restricted ones included; the filtered list only
-					// decides whether to go on.
-					if (WillThisBeWritten(serialNumber, deviceType, tags))
+					// Only the tags that are not restricted go on.
+					if (WillThisBeWritten(serialNumber, deviceType, tagRestrict.ToArray()))
 					{
 						foreach (PropertyInfo propInfo in objectToLog.GetType().GetProperties())
-							WriteLogRestricted(string.Format("{0} = {1}", propInfo.Name, propInfo.GetValue(objectToLog)), serialNumber, deviceType, tags);
+							WriteLogRestricted(string.Format("{0} = {1}", propInfo.Name, propInfo.GetValue(objectToLog)), serialNumber, deviceType, tagRestrict.ToArray());
 					}
 				}
 			}
@@ -961,8 +960,9 @@ namespace MelnoNia.Framework.Utility
 			RouteInformation retValue = null;
 			try
 			{
+				// A route already known is returned as it is.
 				if (_dictRouteTagsXX.TryGetValue(route, out retValue))
-					retValue.WriteResponse = true;
+					return retValue;
 				else if (routeInformation != null)
 				{
 					_dictRouteTagsXX.Add(route, routeInformation);

@@ -91,8 +91,10 @@ namespace MelnoNia.Framework.Utility
                 {
                     return false;
                 }
-                // Only first's length is walked, so a shorter second throws and a longer second
-                // still counts as equal.
+                if (first.Count != second.Count)
+                {
+                    return false;
+                }
                 for (int i = 0; i < first.Count; ++i)
                 {
                     if (first[i] != second[i])
@@ -111,6 +113,10 @@ namespace MelnoNia.Framework.Utility
                     return true;
                 }
                 if ((first == null) || (second == null))
+                {
+                    return false;
+                }
+                if (first.Count != second.Count)
                 {
                     return false;
                 }

@@ -76,7 +76,7 @@ namespace MelnoNia.Framework.Utility
 			{
 
 				string hashedPassword = Hasher.HashPassword(password);
-				Assert.IsFalse(String.IsNullOrEmpty(password), TestClass + "." + methodName + " - could not hash password: " + password);
+				Assert.IsFalse(String.IsNullOrEmpty(hashedPassword), TestClass + "." + methodName + " - could not hash password: " + password);
 				Assert.IsTrue(Hasher.VerifyHashedPassword(hashedPassword, password), TestClass + "." + methodName + " - could not verify password: " + password);
 				Assert.IsFalse(Hasher.VerifyHashedPassword(hashedPassword, badPassword), TestClass + "." + methodName + " - incorrectly verified password: " + password);
 			}
@@ -95,7 +95,7 @@ namespace MelnoNia.Framework.Utility
 			{
 
 				string hashedPassword = Hasher.HashPassword(password);
-				Assert.IsTrue(String.IsNullOrEmpty(password), TestClass + "." + methodName + " - created hash for invalid password: '" + password + "'");
+				Assert.IsTrue(String.IsNullOrEmpty(hashedPassword), TestClass + "." + methodName + " - created hash for invalid password: '" + password + "'");
 				Assert.IsFalse(Hasher.VerifyHashedPassword(hashedPassword, password), TestClass + "." + methodName + " - could not verify password: " + password);
 				Assert.IsFalse(Hasher.VerifyHashedPassword(hashedPassword, badPassword), TestClass + "." + methodName + " - incorrectly verified password: " + password);
 			}
