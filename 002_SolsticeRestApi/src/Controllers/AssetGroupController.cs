@@ -67,7 +67,7 @@ namespace SolsticeRestApi.Controllers
 				ManagerDoWorkResult tuple = AskManagerToWork(loginToken, apiCommand, model).Result;
 
 				// A default result from AskManagerToWork has Succeeded false and Code 0, so a
-				// manager failure reaches ReportFailure with code 0 instead of 500.
+				// manager failure reaches ReportFailure with code 0, which it answers with a 500.
 				if (tuple.Succeeded == true)
 					return Ok(tuple.Data);
 				else
