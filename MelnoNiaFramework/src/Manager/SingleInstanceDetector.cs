@@ -80,11 +80,11 @@ namespace MelnoNia.Framework.Manager
 
             // Needs a GuidAttribute on the entry assembly. Without one, GetValue(0) throws and the
             // constructor's catch leaves CanLaunch false.
-            string assGuid = ((GuidAttribute)Assembly.GetEntryAssembly().GetCustomAttributes(typeof(GuidAttribute), false).GetValue(0)).Value.ToString();
+            string assemblyGuid = ((GuidAttribute)Assembly.GetEntryAssembly().GetCustomAttributes(typeof(GuidAttribute), false).GetValue(0)).Value.ToString();
 
             // The Global prefix makes the name visible across all Windows sessions, so one
             // instance runs per machine rather than per user session.
-            output = @"Global\" + assGuid;
+            output = @"Global\" + assemblyGuid;
             return output;
         }
         /// <summary>

@@ -21,9 +21,9 @@ namespace MelnoNia.Framework.Utility
 		private const int HashSize = 32;
 
 		/// <summary>
-		/// size of the salt byte array to be used with Buffer Copy
+		/// size of the hashed password byte array to be used with Buffer Copy
 		/// </summary>
-		private const int InArraySize = 49;
+		private const int HashedPasswordSize = 49;
 
 		/// <summary>
 		/// number of hash iterations to use
@@ -42,20 +42,20 @@ namespace MelnoNia.Framework.Utility
 			if (String.IsNullOrEmpty(password) == false)
 			{
 				//Create Salt
-				byte[] salt; byte[] buffer2;
+				byte[] salt; byte[] hash;
 				// Layout: 1 format byte left at 0, then 16 salt bytes, then 32 hash bytes, for
 				// 1+16+32 = 49 bytes total. VerifyHashedPassword depends on this exact layout.
-				byte[] dst = new byte[InArraySize];
+				byte[] hashedPasswordBytes = new byte[HashedPasswordSize];
 				// This constructor makes a random salt of SaltSize bytes.
 				using (Rfc2898DeriveBytes bytes = new Rfc2898DeriveBytes(password, SaltSize, NumHashIterations))
 				{
 					salt = bytes.Salt;
-					buffer2 = bytes.GetBytes(HashSize);
+					hash = bytes.GetBytes(HashSize);
 				}
 
-				Buffer.BlockCopy(salt, 0, dst, 1, SaltSize);
-				Buffer.BlockCopy(buffer2, 0, dst, SaltSize + 1, HashSize);
-				result = Convert.ToBase64String(dst);
+				Buffer.BlockCopy(salt, 0, hashedPasswordBytes, 1, SaltSize);
+				Buffer.BlockCopy(hash, 0, hashedPasswordBytes, SaltSize + 1, HashSize);
+				result = Convert.ToBase64String(hashedPasswordBytes);
 			}
 			return result;
 		}
@@ -65,23 +65,23 @@ namespace MelnoNia.Framework.Utility
 			bool result = false;
 			if (String.IsNullOrEmpty(hashedPassword) == false && String.IsNullOrEmpty(password) == false)
 			{
-				byte[] buffer4 = Convert.FromBase64String(hashedPassword);
+				byte[] hashedPasswordBytes = Convert.FromBase64String(hashedPassword);
 				// Rejects input of any other length or with a nonzero first byte. A string that is
 				// not valid Base64 throws here rather than returning false.
-				if (buffer4.Length == InArraySize && buffer4[0] == 0x0)//it's the version that NEW code uses
+				if (hashedPasswordBytes.Length == HashedPasswordSize && hashedPasswordBytes[0] == 0x0)//it's the version that NEW code uses
 				{
 					byte[] salt = new byte[SaltSize];
-					Buffer.BlockCopy(buffer4, 1, salt, 0, SaltSize);
-					byte[] hashA = new byte[HashSize];
-					Buffer.BlockCopy(buffer4, SaltSize + 1, hashA, 0, HashSize);
+					Buffer.BlockCopy(hashedPasswordBytes, 1, salt, 0, SaltSize);
+					byte[] storedHash = new byte[HashSize];
+					Buffer.BlockCopy(hashedPasswordBytes, SaltSize + 1, storedHash, 0, HashSize);
 
-					byte[] hashB;
+					byte[] computedHash;
 					using (Rfc2898DeriveBytes bytes = new Rfc2898DeriveBytes(password, salt, NumHashIterations))
 					{
-						hashB = bytes.GetBytes(HashSize);
+						computedHash = bytes.GetBytes(HashSize);
 					}
 
-					result = ByteArraysEqual(hashA, hashB);
+					result = ByteArraysEqual(storedHash, computedHash);
 				}
 			}
 			return result;
