@@ -14,9 +14,9 @@ namespace MelnoNia.Framework.Utility
 		/// </summary>
 		public List<string> FirstTimeWrite { get; } = new List<string>();
 
-		public LoggerFileInfo(string filevalue)
+		public LoggerFileInfo(string fileExtender)
 		{
-			FileExtender = filevalue;
+			FileExtender = fileExtender;
 		}
 
 		public bool Initialized { get; set; }

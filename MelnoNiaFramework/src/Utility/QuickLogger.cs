@@ -267,8 +267,8 @@ namespace MelnoNia.Framework.Utility
 								// "testconnection". Only the first colon in the whole remaining
 								// text is used.
 								var route = text.Substring(colon + 1, text.Length - colon - 1 - 1); // May have more than just \r\n but we don't care as much.
-								var decl = AddOrGetRoute(route, new RouteInformation(route));
-								decl.WriteResponse = true;
+								var routeInformation = AddOrGetRoute(route, new RouteInformation(route));
+								routeInformation.WriteResponse = true;
 							}
 						}
 						// This loops on the remainder. GrabBracketedText returns null when no
@@ -477,9 +477,9 @@ namespace MelnoNia.Framework.Utility
 
 			// The remainder starts at the next "[" after position 0, even one nested before the
 			// closing bracket. "[a[b]]" therefore parses key "a[b" and then continues with "[b]]".
-			var start2 = text.IndexOf('[', 1);
-			if (start2 > -1)
-				remainder = text.Substring(start2);
+			var nextStart = text.IndexOf('[', 1);
+			if (nextStart > -1)
+				remainder = text.Substring(nextStart);
 
 			return true;
 		}
@@ -488,8 +488,8 @@ namespace MelnoNia.Framework.Utility
 		{
 			if (!OkayToWriteLogs(tag))
 				return false;
-			var id = LogTags[tag];
-			return id.TagOn;
+			var tagInfo = LogTags[tag];
+			return tagInfo.TagOn;
 		}
 
 
@@ -509,14 +509,14 @@ namespace MelnoNia.Framework.Utility
 			bool time = false;
 			foreach (var tag in tags)
 			{
-				var id = LogTags[tag];
-				if (!string.IsNullOrWhiteSpace(id.PrePend))
-					sbAdd.Append(id.PrePend);
-				if (id.Threading)
+				var tagInfo = LogTags[tag];
+				if (!string.IsNullOrWhiteSpace(tagInfo.PrePend))
+					sbAdd.Append(tagInfo.PrePend);
+				if (tagInfo.Threading)
 					threading = true;
-				if (id.AddTime)
+				if (tagInfo.AddTime)
 					time = true;
-				if (id.AddDate)
+				if (tagInfo.AddDate)
 					date = true;
 			}
 			sbAdd.Append(text);
@@ -602,9 +602,9 @@ namespace MelnoNia.Framework.Utility
 			{
 
 				// Write Instructions
-				if (LogTags.TryGetValue(LogTag.help, out LogTagInfo tl))
+				if (LogTags.TryGetValue(LogTag.help, out LogTagInfo helpTagInfo))
 				{
-					if (tl.TagOn)
+					if (helpTagInfo.TagOn)
 					{
 						foreach (string s in QuickLoggerHelpDocumentation.HelpDocumentationForQuickLogger())
 							WriteLog(s, LogTag.help);
@@ -716,16 +716,16 @@ namespace MelnoNia.Framework.Utility
 							// All the tags passed, not just this one, feed prefix, thread, time
 							// and date, so options from one tag affect the output of others in the
 							// same call.
-							var textX = AddAdditionalInfo(text, tags);
-							WriteToDiagnosticFile("QUICK: " + textX + Environment.NewLine);
+							var textWithInfo = AddAdditionalInfo(text, tags);
+							WriteToDiagnosticFile("QUICK: " + textWithInfo + Environment.NewLine);
 						}
 					}
 					else if (tag == LogTag.history)
 					{
 						if (CanWriteTag(tag))
 						{
-							var textX = AddAdditionalInfo(text, tags);
-							WriteToHistory(textX);
+							var textWithInfo = AddAdditionalInfo(text, tags);
+							WriteToHistory(textWithInfo);
 						}
 					}
 					else if (CanWriteTag(tag))
@@ -736,8 +736,8 @@ namespace MelnoNia.Framework.Utility
 				{
 					foreach(var kvp in dictFilesAndTags)
 					{
-						var textX = AddAdditionalInfo(text, tags);
-						WriteToLog(textX, kvp.Key, kvp.Value.ToArray());
+						var textWithInfo = AddAdditionalInfo(text, tags);
+						WriteToLog(textWithInfo, kvp.Key, kvp.Value.ToArray());
 
 					}
 				}
@@ -937,7 +937,7 @@ namespace MelnoNia.Framework.Utility
 
 		#region "Routing"
 
-		private static Dictionary<string, RouteInformation> _dictRouteTagsXX = new Dictionary<string, RouteInformation>();
+		private static Dictionary<string, RouteInformation> _dictRouteTags = new Dictionary<string, RouteInformation>();
 
 		public static bool GetRouteInformation(string route, out RouteInformation routeInformation)
 		{
@@ -945,7 +945,7 @@ namespace MelnoNia.Framework.Utility
 			routeInformation = null;
 			try
 			{
-				if (_dictRouteTagsXX.TryGetValue(route, out routeInformation))
+				if (_dictRouteTags.TryGetValue(route, out routeInformation))
 				{
 					exists = true;
 				}
@@ -961,11 +961,11 @@ namespace MelnoNia.Framework.Utility
 			try
 			{
 				// A route already known is returned as it is.
-				if (_dictRouteTagsXX.TryGetValue(route, out retValue))
+				if (_dictRouteTags.TryGetValue(route, out retValue))
 					return retValue;
 				else if (routeInformation != null)
 				{
-					_dictRouteTagsXX.Add(route, routeInformation);
+					_dictRouteTags.Add(route, routeInformation);
 					retValue = routeInformation;
 				}
 				else

@@ -34,9 +34,9 @@ namespace MelnoNia.Framework.Utility
 			dynamic obj = JObject.Parse(json);
 			string val = obj[key];
 
-			var d = JObject.Parse(json);
+			var jsonObject = JObject.Parse(json);
 
-			string strVal = Convert.ToString(d[key]);
+			string strVal = Convert.ToString(jsonObject[key]);
 			if (val?.Equals(strVal) == false)
 			{
 				("GetElementFromJsonString VALUE NOT THE SAME (" + val + " vs " + strVal + ")").WriteLog(LogTag.MONITOR);
@@ -145,10 +145,10 @@ namespace MelnoNia.Framework.Utility
 							}
 							else
 							{
-								var dictionary2 = parent as Dictionary<string, object>;
-								// For any other dictionary type dictionary2 is null, and the
+								var objectDictionary = parent as Dictionary<string, object>;
+								// For any other dictionary type objectDictionary is null, and the
 								// resulting exception is caught below as a failure.
-								if (dictionary2.TryGetValue(key, out object val))
+								if (objectDictionary.TryGetValue(key, out object val))
 								{
 									parameter = val;
 									success = true;
@@ -231,11 +231,9 @@ namespace MelnoNia.Framework.Utility
 		public RouteInformation(string route)
 		{
 			Route = route;
-			char l = '/';
-			char r = '\\';
-			var n = route.Replace(l, '_').Replace(r, '_').Replace(' ', '_');
+			var underscored = route.Replace('/', '_').Replace('\\', '_').Replace(' ', '_');
 			StringBuilder sb = new StringBuilder();
-			foreach (var c in n)
+			foreach (var c in underscored)
 			{
 				if (c >= 'a' && c <= 'z')
 				{
