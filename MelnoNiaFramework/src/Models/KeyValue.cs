@@ -35,10 +35,10 @@ namespace MelnoNia.Framework.Models
         /// </summary>
         public static string GetValueString(this List<KeyValue> list, string key)
         {
-            KeyValue fav = list.FirstOrDefault(l => l.Key.Equals(key));
-            if (fav != null)
+            KeyValue keyValue = list.FirstOrDefault(l => l.Key.Equals(key));
+            if (keyValue != null)
             {
-                return $"{fav.Value}";
+                return $"{keyValue.Value}";
             }
 
             return string.Empty;
@@ -49,10 +49,10 @@ namespace MelnoNia.Framework.Models
         /// </summary>
         public static object GetValue(this List<KeyValue> list, string key)
         {
-            KeyValue fav = list.FirstOrDefault(l => l.Key.Equals(key));
-            if (fav != null)
+            KeyValue keyValue = list.FirstOrDefault(l => l.Key.Equals(key));
+            if (keyValue != null)
             {
-                return fav.Value;
+                return keyValue.Value;
             }
 
             return null;

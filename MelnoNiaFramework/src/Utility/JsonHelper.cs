@@ -184,11 +184,11 @@ namespace MelnoNia.Framework.Utility
 
 		private static bool ProcessAsEndpoint(ExtractJsonBag bag, string json, List<string> currentKeys)
 		{
-					JsonEndpoint jsonEND = new JsonEndpoint();
-					jsonEND.Keys.AddRange(currentKeys);
-					jsonEND.Value = json;
-					bag.Endpoints.Add(jsonEND);
-					return true;
+			JsonEndpoint endpoint = new JsonEndpoint();
+			endpoint.Keys.AddRange(currentKeys);
+			endpoint.Value = json;
+			bag.Endpoints.Add(endpoint);
+			return true;
 		}
 
 		private static bool ProcessAsObject(ExtractJsonBag bag, string json, List<string> currentKeys)
