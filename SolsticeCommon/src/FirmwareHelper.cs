@@ -338,7 +338,7 @@ namespace Solstice.Common
                 ReleaseName = row[(int)eFirmwareUpdateColumns.ReleaseName],
                 ReleaseNotesType = row[(int)eFirmwareUpdateColumns.NotesType],
                 BlobReference = row[(int)eFirmwareUpdateColumns.BlobReference],
-                FirmwareId = new Guid(row[(int)eFirmwareUpdateColumns.FirmwareId].ToString()),
+                FirmwareId = new Guid(row[(int)eFirmwareUpdateColumns.FirmwareId]),
                 FilePath = row[(int)eFirmwareUpdateColumns.FilePath],
                 //ReleaseNotes = eFirmwareColumns.ReleaseNotes = 9
                 Kind = row[(int)eFirmwareUpdateColumns.Kind],
@@ -431,8 +431,7 @@ namespace Solstice.Common
             {
                 throw new Exception(String.Format("eFirmwareDeviceType type {0} not implemented in {1}", type, "GetFirmwareExtensionSearch"));
             }
-            var ext = item.Extension;
-            return "*." + ext;
+            return "*." + item.Extension;
         }
 
         //NOTE ::: This function works only if {version}.{ext} are the only numbers in the file name. :(

@@ -53,16 +53,16 @@ namespace Solstice.Common
                 case "sms":
                     //we are obscuring all but the last four digits of the phone number
                     var sb = new StringBuilder();
-                    var val = type.Value.Trim();
+                    var phoneNumber = type.Value.Trim();
                     // Only digits before the last four characters are masked, and other characters
                     // pass through. For example, "555-123-4567" becomes "SMS at xxx-xxx-4567". A
                     // value of four characters or fewer is not masked at all.
-                    var obscureCount = val.Length - 4;
+                    var obscureCount = phoneNumber.Length - 4;
                     int i = 0;
-                    foreach(var ch in val)
+                    foreach(var ch in phoneNumber)
                     {
-                        int result1;
-                        if(i < obscureCount && Int32.TryParse(ch.ToString(), out result1))
+                        int digit;
+                        if(i < obscureCount && Int32.TryParse(ch.ToString(), out digit))
                         {
                             sb.Append("x");
                         }else
