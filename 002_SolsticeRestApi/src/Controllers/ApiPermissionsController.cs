@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using SolsticeRestApi.Models;
 using MelnoNia.Framework.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -29,7 +30,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var managerApi = new Tuple<string, Guid>("GET /api/ApiPermissions", guidResult);
+                var managerApi = new Tuple<string, Guid>(ManagerApi.GetApiPermissions, guidResult);
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 
@@ -65,7 +66,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot api permissions");
                 }
 
-                var managerApi = new Tuple<string, Guid, string>("PUT /api/ApiPermissions", guidResult, JsonConvert.SerializeObject(apiPermissions));
+                var managerApi = new Tuple<string, Guid, string>(ManagerApi.UpdateApiPermissions, guidResult, JsonConvert.SerializeObject(apiPermissions));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 

@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using SolsticeRestApi.Models;
 using MelnoNia.Framework.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -37,7 +38,7 @@ namespace SolsticeRestApi.Controllers
                 }
 
                 // The role is sent as plain text in the third item, not as JSON.
-                var managerApi = new Tuple<string, Guid, string>("GET /api/ApiPermissionsForRole", guidResult, role);
+                var managerApi = new Tuple<string, Guid, string>(ManagerApi.GetApiPermissionsForRole, guidResult, role);
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 
@@ -73,7 +74,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot api permissions");
                 }
 
-                var managerApi = new Tuple<string, Guid, string>("PUT /api/ApiPermissionsForRole", guidResult, JsonConvert.SerializeObject(apiPermissions));
+                var managerApi = new Tuple<string, Guid, string>(ManagerApi.UpdateApiPermissionsForRole, guidResult, JsonConvert.SerializeObject(apiPermissions));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 

@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -19,31 +20,31 @@ namespace SolsticeRestApi.Controllers
 		[HttpGet]
 		public IActionResult GetAssetGroups([FromHeader(Name = "SessionId")] string sessionId)
 		{
-			return SendRequestToManager(sessionId, "GET /api/AssetGroup", null, true);
+			return SendRequestToManager(sessionId, ManagerApi.GetAssetGroup, null, true);
 		}
 
 		[HttpPost]
 		public IActionResult PostAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupPostPackage assetGroupPackage)
 		{
-			return SendRequestToManager(sessionId, "POST /api/AssetGroup", assetGroupPackage?.AssetGroupInfo);
+			return SendRequestToManager(sessionId, ManagerApi.PostAssetGroup, assetGroupPackage?.AssetGroupInfo);
 		}
 
 		[HttpPut]
 		public IActionResult PutAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupPutPackage assetGroupPackage)
 		{
-			return SendRequestToManager(sessionId, "PUT /api/AssetGroup", assetGroupPackage?.AssetGroupInfo);
+			return SendRequestToManager(sessionId, ManagerApi.PutAssetGroup, assetGroupPackage?.AssetGroupInfo);
 		}
 
         [HttpPut("Assign")]
         public IActionResult AssignAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupAssignPackage assetAssignPackage)
 		{
-			return SendRequestToManager(sessionId, "PUT /api/AssetGroup/Assign", assetAssignPackage?.AssignGroupInfo);
+			return SendRequestToManager(sessionId, ManagerApi.AssignAssetGroup, assetAssignPackage?.AssignGroupInfo);
 		}
 
 		[HttpDelete]
 		public IActionResult DeleteAssetGroup([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AssetGroupDeletePackage assetGroupPackage)
 		{
-			return SendRequestToManager(sessionId, "DELETE /api/AssetGroup", assetGroupPackage?.AssetGroupInfo);
+			return SendRequestToManager(sessionId, ManagerApi.DeleteAssetGroup, assetGroupPackage?.AssetGroupInfo);
 		}
 
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using Microsoft.AspNetCore.Mvc;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -112,7 +113,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "POST /api/Backup",
+					command = ManagerApi.ExportDocument,
 					loginToken = loginToken
 				};
 
@@ -140,7 +141,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "GET /api/Backup",
+					command = ManagerApi.ImportDocument,
 					loginToken = loginToken,
 					tempFilePath = destinationPath,
 					documentName = documentName

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using Solstice.Common.Models;
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -54,7 +55,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors)
-					= AskManagerToDoWork(new Tuple<string, Guid, string, bool, string, string>("POST /api/Devices/Tesira/Configuration/Clear/{id}", loginIdentifier, id, forceClearIfMissingServers,
+					= AskManagerToDoWork(new Tuple<string, Guid, string, bool, string, string>(ManagerApi.TesiraConfigurationClear, loginIdentifier, id, forceClearIfMissingServers,
 						credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
 
 				// Success returns 200 with the worker's text, even though the documentation lists
@@ -104,7 +105,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("POST /api/Devices/Tesira/Configuration/Validate/{id}", loginIdentifier, id)).Result;
+					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.TesiraConfigurationValidate, loginIdentifier, id)).Result;
 
 				if (success)
 					return Ok(responseMessage);
@@ -156,7 +157,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors)
-					= AskManagerToDoWork(new Tuple<string, Guid, string, string, string>("POST /api/Devices/Tesira/Configuration/GatherInfo/{id}", loginIdentifier, id,
+					= AskManagerToDoWork(new Tuple<string, Guid, string, string, string>(ManagerApi.TesiraConfigurationGatherInfo, loginIdentifier, id,
 						credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
 
 				if (success)
@@ -210,7 +211,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new Tuple<string, Guid, string, string>("POST /api/Devices/Tesira/Configuration/Configure/{id}", loginIdentifier, id,
+					AskManagerToDoWork(new Tuple<string, Guid, string, string>(ManagerApi.TesiraConfigurationConfigure, loginIdentifier, id,
 						JsonConvert.SerializeObject(configurationOptions.ConfigurationOptions))).Result;
 
 				if (success)
@@ -250,7 +251,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("GET /api/Devices/Tesira/Configuration/QueryStatus/{id}", loginIdentifier, id)).Result;
+					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.TesiraConfigurationQueryStatus, loginIdentifier, id)).Result;
 
 				if (success)
 					return Ok(responseMessage);

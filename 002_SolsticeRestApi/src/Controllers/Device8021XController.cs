@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -98,7 +99,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The route text is passed literally with "{id}" left in place. The device id
                 // travels as its own argument. Result blocks until the manager finishes.
-                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Get8021XCapability("POST /api/Device8021X/Capability/{id}", loginToken, id, credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
+                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Get8021XCapability(ManagerApi.GetDevice8021XCapability, loginToken, id, credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
                 if (Success)
                 {
                     return Ok(Message);
@@ -143,7 +144,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("No credentials provided.");
                 }
 
-                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Get8021XConfiguration("POST /api/Device8021X/Configuration/{id}", loginToken, id, credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
+                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Get8021XConfiguration(ManagerApi.GetDevice8021XConfiguration, loginToken, id, credentials.Credentials.UserName, credentials.Credentials.Password)).Result;
                 if (Success)
                 {
                     return Ok(Message);
@@ -205,7 +206,7 @@ namespace SolsticeRestApi.Controllers
                     isRootCertificate = Convert.ToBoolean(isRootCertificateValue[0]);
                 }
 
-                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Get8021XInformation("POST /api/Device8021X/CertificateInformation", loginToken, tempFilePath, isRootCertificate)).Result;
+                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Get8021XInformation(ManagerApi.Get8021XCertificateInformation, loginToken, tempFilePath, isRootCertificate)).Result;
                 if (Success)
                 {
                     return Ok(Message);
@@ -279,7 +280,7 @@ namespace SolsticeRestApi.Controllers
                 }
 
                 // The model is sent to the manager as one JSON string.
-                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Set8021XConfiguration("PUT /api/Device8021X/Configuration/{id}", loginToken, JsonConvert.SerializeObject(data))).Result;
+                var (Success, StatusCode, Message, Errors) = AskManagerToDoWork(new RestApiCommands.Set8021XConfiguration(ManagerApi.SetDevice8021XConfiguration, loginToken, JsonConvert.SerializeObject(data))).Result;
                 if (Success)
                 {
                     return Ok(Message);

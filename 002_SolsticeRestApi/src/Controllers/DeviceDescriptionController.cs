@@ -3,6 +3,7 @@ using SolsticeRestApi.Models;
 using System;
 using System.Net;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -68,7 +69,7 @@ namespace SolsticeRestApi.Controllers
             {
                 #region place holder async operation
                 var manager = new ManagerWorker();
-                (bool Success, int StatusCode, string Message, System.Collections.Generic.Dictionary<string, string> Errors) result = await manager.DoWork(new RestApiCommands.SetDeviceDescription("PUT /api/DeviceDescription/{id}", loginToken, id, package.Description ?? String.Empty, package.UserName ?? String.Empty, package.Password ?? String.Empty));
+                (bool Success, int StatusCode, string Message, System.Collections.Generic.Dictionary<string, string> Errors) result = await manager.DoWork(new RestApiCommands.SetDeviceDescription(ManagerApi.SetDeviceDescription, loginToken, id, package.Description ?? String.Empty, package.UserName ?? String.Empty, package.Password ?? String.Empty));
                 return (result.StatusCode == (int)System.Net.HttpStatusCode.OK, result.StatusCode, result.Message, result.Errors);
                 #endregion place holder async operation
             }

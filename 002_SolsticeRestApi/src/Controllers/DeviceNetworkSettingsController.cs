@@ -4,6 +4,7 @@ using SolsticeRestApi.Models;
 using System;
 using System.Net;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -65,7 +66,7 @@ namespace SolsticeRestApi.Controllers
                 var manager = new ManagerWorker();
                 // NetworkInformation is sent as a JSON string, while the credentials go as
                 // separate arguments.
-                var result = await manager.DoWork(new RestApiCommands.SetDeviceNetworkSettings("PUT /api/DeviceNetworkSettings/id", loginToken, id, deviceNetworkSettings.UserName, deviceNetworkSettings.Password, JsonConvert.SerializeObject(deviceNetworkSettings.NetworkInformation)));
+                var result = await manager.DoWork(new RestApiCommands.SetDeviceNetworkSettings(ManagerApi.SetDeviceNetworkSettings, loginToken, id, deviceNetworkSettings.UserName, deviceNetworkSettings.Password, JsonConvert.SerializeObject(deviceNetworkSettings.NetworkInformation)));
                 // Success means exactly 200. Other 2xx codes count as failure.
                 return (result.Code == (int)HttpStatusCode.OK, result.Code, result.Response, result.Values);
                 #endregion place holder async operation

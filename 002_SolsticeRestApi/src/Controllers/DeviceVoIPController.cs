@@ -5,6 +5,7 @@ using SolsticeRestApi.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers;
 
@@ -263,7 +264,7 @@ public class DeviceVoIPController : SolsticeController
             (bool success, int statusCode, string message, Dictionary<string, string> errorList)
                 = await worker.DoWork(new
                 {
-                    Route = "POST /api/DeviceVoIP/Capability/{id}",
+                    Route = ManagerApi.GetVoipCapability,
                     Token = loginToken,
                     DeviceSerialNumber = deviceSerialNumber,
                     Username = credentials.UserName,
@@ -312,7 +313,7 @@ public class DeviceVoIPController : SolsticeController
             (bool success, int statusCode, string message, Dictionary<string, string> errorList)
                 = await worker.DoWork(new
                 {
-                    Route = "POST /api/DeviceVoIP/Configuration/{id}",
+                    Route = ManagerApi.GetVoipConfigurationData,
                     Token = loginToken,
                     DeviceSerialNumber = deviceSerialNumber,
                     Username = credentials.UserName,
@@ -365,7 +366,7 @@ public class DeviceVoIPController : SolsticeController
             (bool success, int statusCode, string message,
                 Dictionary<string, string> errorList) = await worker.DoWork(new
                 {
-                    Route = "PUT /api/DeviceVoIP/Configuration/{id}",
+                    Route = ManagerApi.SetVoipConfigurationData,
                     Token = loginToken,
                     DeviceSerialNumber = deviceSerialNumber,
                     Credentials = voIPConfigurationUpdateModelJson

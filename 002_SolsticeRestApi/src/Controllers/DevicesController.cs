@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Solstice.Common.Models;
 
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -65,7 +66,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "PUT /api/Devices/Extended/{id}",
+					command = ManagerApi.GenericSetDeviceInformation,
 					loginToken = loginToken,
 					deviceId = deviceId,
 					jsonObject = JsonConvert.SerializeObject(package)
@@ -170,7 +171,7 @@ namespace SolsticeRestApi.Controllers
 				// JSON; a missing body becomes empty strings instead of a 400.
 				var tuple = AskManagerToDoWork(new
 				{
-					command = "PUT /api/Devices/{id}/Reboot",
+					command = ManagerApi.RebootDevice,
 					loginToken = loginToken,
 					deviceId = id,
 					username = credentials.Credentials.UserName,
@@ -245,7 +246,7 @@ namespace SolsticeRestApi.Controllers
 
                 var tuple = AskManagerToDoWork(new
                 {
-                    command = "GET /api/Devices/ControlledDevices",
+                    command = ManagerApi.GetControlledDevicesExtended,
                     loginToken = loginToken
                 }).Result;
 
@@ -279,7 +280,7 @@ namespace SolsticeRestApi.Controllers
 
                 var tuple = AskManagerToDoWork(new
                 {
-                    command = "GET /api/Devices/IsControlled/{id}",
+                    command = ManagerApi.IsDeviceControlled,
                     loginToken = loginToken,
                     deviceId = id
                 }).Result;

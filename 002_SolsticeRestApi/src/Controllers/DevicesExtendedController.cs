@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using SolsticeRestApi.Models;
 using MelnoNia.Framework.Models;
 using MelnoNia.Framework.Utility;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -36,7 +37,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The first tuple item is the command text the manager dispatches on, so it must
                 // match the manager's route string character for character.
-                var managerApi = new Tuple<string, Guid>("GET /api/Devices/Extended", guidResult);
+                var managerApi = new Tuple<string, Guid>(ManagerApi.GetDevicesExtended, guidResult);
 
                 // Blocks this request thread until the websocket round trip finishes.
                 var managerResult = AskManagerToDoWork(managerApi).Result;
@@ -83,7 +84,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The "{id}" placeholder is sent literally as part of the command. The real id
                 // travels as the third item and the credentials as JSON in the fourth.
-                var managerApi = new Tuple<string, Guid, string, string>("POST /api/Devices/Extended/{id}", guidResult, id, JsonConvert.SerializeObject(credentials));
+                var managerApi = new Tuple<string, Guid, string, string>(ManagerApi.PostDeviceInformationExtended, guidResult, id, JsonConvert.SerializeObject(credentials));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 

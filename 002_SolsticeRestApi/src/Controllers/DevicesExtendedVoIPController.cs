@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using SolsticeRestApi.Models;
 using MelnoNia.Framework.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -49,7 +50,7 @@ namespace SolsticeRestApi.Controllers
                 // User name and password travel as separate tuple items rather than as one JSON
                 // string. The manager's handler for this command expects five items.
                 var managerApi = new Tuple<string, Guid, string, string, string>
-                    ("GET /api/Devices/Extended/VoIP/Capability/{id}", guidResult, id, credentials.UserName,
+                    (ManagerApi.GetDeviceExtendedVoIPCapability, guidResult, id, credentials.UserName,
                         credentials.Password);
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
@@ -96,7 +97,7 @@ namespace SolsticeRestApi.Controllers
                 }
                 // Same five-item shape as the capability query; only the command text differs.
                 var managerApi = new Tuple<string, Guid, string, string, string>
-                    ("GET /api/Devices/Extended/VoIP/Configuration/{id}", guidResult, id, credentials.UserName,
+                    (ManagerApi.GetDeviceExtendedVoIPConfiguration, guidResult, id, credentials.UserName,
                         credentials.Password);
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
@@ -140,7 +141,7 @@ namespace SolsticeRestApi.Controllers
                 // Only the Data member of the package is serialized; the wrapping package is not
                 // sent.
                 var managerApi = new Tuple<string, Guid, string, string>
-                    ("PUT /api/Devices/Extended/VoIP/Configuration/{id}", guidResult, deviceId,
+                    (ManagerApi.PutDeviceExtendedVoIPConfiguration, guidResult, deviceId,
                         JsonConvert.SerializeObject(biampVoIPUpdatePackage.Data));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;

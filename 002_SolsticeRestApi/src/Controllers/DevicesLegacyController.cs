@@ -1,3 +1,4 @@
+using Solstice.Common;
 namespace SolsticeRestApi.Controllers
 {
     using MelnoNia.DataModels;
@@ -33,7 +34,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "GET /api/Devices", LoginToken = loginToken }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.GetDevices, LoginToken = loginToken }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -69,7 +70,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot device id");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "GET /api/Devices/{id}", LoginToken = loginToken, SerialNumber = id }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.GetDeviceInformation, LoginToken = loginToken, SerialNumber = id }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -117,7 +118,7 @@ namespace SolsticeRestApi.Controllers
                 var result = AskManagerToDoWork(
                     new
                     {
-                        Endpoint = "PUT /api/Devices/{id}/protect",
+                        Endpoint = ManagerApi.ProtectDevice,
                         LoginToken = loginToken,
                         SerialNumber = id,
                         AdminPassword = password.Password.NewAdminPassword,
@@ -164,7 +165,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("Could not process Unprotect Device request: no admin password provided.");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/{id}/unprotect", LoginToken = loginToken, SerialNumber = id, AdminPassword = password.Password.ExistingAdminPassword }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.UnprotectDevice, LoginToken = loginToken, SerialNumber = id, AdminPassword = password.Password.ExistingAdminPassword }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -207,7 +208,7 @@ namespace SolsticeRestApi.Controllers
                 var result = AskManagerToDoWork(
                     new
                     {
-                        Endpoint = "POST /api/Devices/{id}/Log",
+                        Endpoint = ManagerApi.GetDeviceLog,
                         LoginToken = loginToken,
                         SerialNumber = id,
                         UserName = credentials.Credentials.UserName,
@@ -257,7 +258,7 @@ namespace SolsticeRestApi.Controllers
                 var result = AskManagerToDoWork(
                     new
                     {
-                        Endpoint = "POST /api/Devices/{id}/UserLog",
+                        Endpoint = ManagerApi.GetDeviceUserLog,
                         LoginToken = loginToken,
                         SerialNumber = id,
                         UserName = credentials.Credentials.UserName,
@@ -300,7 +301,7 @@ namespace SolsticeRestApi.Controllers
 
                 var serialNumber = id;
 
-                var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/{id}/Forget", LoginToken = loginToken, SerialNumber = serialNumber }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.ForgetDevice, LoginToken = loginToken, SerialNumber = serialNumber }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -330,7 +331,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/ForgetKnownDevices", LoginToken = loginToken }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.ForgetKnownDevices, LoginToken = loginToken }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -379,7 +380,7 @@ namespace SolsticeRestApi.Controllers
                 var result = AskManagerToDoWork(
                     new
                     {
-                        Endpoint = "PUT /api/Devices/{id}/Locate",
+                        Endpoint = ManagerApi.LocateDevice,
                         LoginToken = loginToken,
                         SerialNumber = id,
                         Locate = locate,
@@ -431,7 +432,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("No Tesira credentials provided");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/{id}/LocateLevel", LoginToken = loginToken, SerialNumber = id, LocateLevel = locateLevel, UserName = credentials.Credentials.UserName, Password = credentials.Credentials.Password }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.SetLocateLevel, LoginToken = loginToken, SerialNumber = id, LocateLevel = locateLevel, UserName = credentials.Credentials.UserName, Password = credentials.Credentials.Password }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -469,7 +470,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot device id");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "GET /api/Devices/Devio/{id}", LoginToken = loginToken, SerialNumber = id }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.DevioGetDeviceInformation, LoginToken = loginToken, SerialNumber = id }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -504,7 +505,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot device id");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/Devio/{id}/Reboot", LoginToken = loginToken, SerialNumber = id }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.DevioReboot, LoginToken = loginToken, SerialNumber = id }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -540,7 +541,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot device id");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/Devio/{id}/AutoSetup", LoginToken = loginToken, SerialNumber = id }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.DevioAutoSetup, LoginToken = loginToken, SerialNumber = id }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -577,7 +578,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot device id");
                 }
 
-                var result = AskManagerToDoWork(new { Endpoint = "PUT /api/Devices/Devio/{id}/Settings", LoginToken = loginToken, SerialNumber = id, Settings = JsonConvert.SerializeObject(deviceSettings) }).Result;
+                var result = AskManagerToDoWork(new { Endpoint = ManagerApi.DevioSettings, LoginToken = loginToken, SerialNumber = id, Settings = JsonConvert.SerializeObject(deviceSettings) }).Result;
 
                 return result.Succeeded ? Ok(result.Response) : ReportFailure(result.Values, result.Code, result.Response);
             }
@@ -602,7 +603,7 @@ namespace SolsticeRestApi.Controllers
         {
             var package = new AtomGetDeviceModel { SerialNumber = id };
 
-            return SendRequest(sessionId, "GET /api/Devices/Atom", package, false);
+            return SendRequest(sessionId, ManagerApi.AtomGetDeviceInformation, package, false);
         }
 
         /// <summary>
@@ -613,7 +614,7 @@ namespace SolsticeRestApi.Controllers
             [FromHeader(Name = "SessionId")] string sessionId,
             [FromBody] AtomSetCredentialsPackage package)
         {
-            return SendRequest(sessionId, "POST /api/Devices/Atom/Credentials", package?.Credentials, false);
+            return SendRequest(sessionId, ManagerApi.AtomSetCredentials, package?.Credentials, false);
         }
 
         /// <summary>
@@ -624,7 +625,7 @@ namespace SolsticeRestApi.Controllers
             [FromHeader(Name = "SessionId")] string sessionId,
             [FromBody] AtomSettingsPackage package)
         {
-            return SendRequest(sessionId, "POST /api/Devices/Atom/Settings", package?.Info, false);
+            return SendRequest(sessionId, ManagerApi.AtomSettings, package?.Info, false);
         }
 
         /// <summary>
@@ -635,7 +636,7 @@ namespace SolsticeRestApi.Controllers
             [FromHeader(Name = "SessionId")] string sessionId,
             [FromBody] AtomSetNamePackage package)
         {
-            return SendRequest(sessionId, "POST /api/Devices/Atom/Name", package?.Info, false);
+            return SendRequest(sessionId, ManagerApi.AtomSetDeviceName, package?.Info, false);
         }
 
         /// <summary>
@@ -646,7 +647,7 @@ namespace SolsticeRestApi.Controllers
             [FromHeader(Name = "SessionId")] string sessionId,
             [FromBody] AtomSetTonePackage package)
         {
-            return SendRequest(sessionId, "PUT /api/Devices/Atom/Test", package?.Info, false);
+            return SendRequest(sessionId, ManagerApi.AtomSetTestTone, package?.Info, false);
         }
 
         /// <summary>
@@ -657,7 +658,7 @@ namespace SolsticeRestApi.Controllers
             [FromHeader(Name = "SessionId")] string sessionId,
             [FromBody] AtomSetAudioPackage package)
         {
-            return SendRequest(sessionId, "PUT /api/Devices/Atom/Audio", package?.Info, false);
+            return SendRequest(sessionId, ManagerApi.AtomSetAudio, package?.Info, false);
         }
 
         /// <summary>
@@ -670,7 +671,7 @@ namespace SolsticeRestApi.Controllers
         {
             var package = new DynasoundGetDeviceModel() { SerialNumber = id };
 
-            return SendRequest(sessionId, "GET /api/Devices/Dynasound", package, false);
+            return SendRequest(sessionId, ManagerApi.DynasoundGetDeviceInformation, package, false);
         }
 
         /// <summary>
@@ -682,7 +683,7 @@ namespace SolsticeRestApi.Controllers
             string id,
             [FromBody] BoolValueModel bvModel)
         {
-            return SendRequest(sessionId, "PUT /api/Devices/Dynasound/{id}/ReportWhenMissing", id, bvModel, false);
+            return SendRequest(sessionId, ManagerApi.DynasoundPutReportWhenMissing, id, bvModel, false);
         }
 
         /// <summary>
@@ -695,7 +696,7 @@ namespace SolsticeRestApi.Controllers
         {
             var package = new QtProGetDeviceModel() { SerialNumber = id };
 
-            return SendRequest(sessionId, "GET /api/Devices/QtPro", package, false);
+            return SendRequest(sessionId, ManagerApi.QtProGetDeviceInformation, package, false);
         }
 
         /// <summary>
@@ -714,7 +715,7 @@ namespace SolsticeRestApi.Controllers
                 completeClear = clrModel.ErrorsCleared;
             }
 
-            return SendRequest(sessionId, "PUT /api/Devices/QtPro/{id}/ClearErrors", id, clrModel, completeClear);
+            return SendRequest(sessionId, ManagerApi.ClearErrors, id, clrModel, completeClear);
         }
     }
 }

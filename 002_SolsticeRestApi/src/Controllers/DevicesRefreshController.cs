@@ -1,3 +1,4 @@
+using Solstice.Common;
 namespace SolsticeRestApi.Controllers
 {
     using Microsoft.AspNetCore.Mvc;
@@ -51,7 +52,7 @@ namespace SolsticeRestApi.Controllers
             {
                 var manager = new ManagerWorker();
 
-                (bool Success, int ResponseCode, string Response, System.Collections.Generic.Dictionary<string, string> Headers) result = await manager.DoWork(new { Endpoint = "GET /api/DevicesRefresh", LoginToken = loginToken });
+                (bool Success, int ResponseCode, string Response, System.Collections.Generic.Dictionary<string, string> Headers) result = await manager.DoWork(new { Endpoint = ManagerApi.GetDevicesRefresh, LoginToken = loginToken });
 
                 return (result.ResponseCode == 200, result.ResponseCode, result.Response, result.Headers);
             }

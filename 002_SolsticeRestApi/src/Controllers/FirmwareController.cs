@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers;
 
@@ -197,7 +198,7 @@ public class FirmwareController : SolsticeController
             (bool success, int statusCode, string message, Dictionary<string, string> errorList)
                 = await worker.DoWork(new
                 {
-                    Route = "GET /api/Firmware",
+                    Route = ManagerApi.FirmwareUpdates,
                     Token = loginToken
                 });
 
@@ -221,7 +222,7 @@ public class FirmwareController : SolsticeController
             (bool success, int statusCode, string message, Dictionary<string, string> errorList)
                 = await worker.DoWork(new
                 {
-                    Route = "POST /api/Firmware",
+                    Route = ManagerApi.FirmwareImport,
                     Token = loginToken,
                     Filepath = filePath,
                     Filename = fileName
@@ -266,7 +267,7 @@ public class FirmwareController : SolsticeController
             (bool success, int statusCode, string message, Dictionary<string, string> errorList)
                 = await worker.DoWork(new
                 {
-                    Route = "PUT /api/Firmware",
+                    Route = ManagerApi.FirmwareUpdate,
                     Token = loginToken,
                     Software = JsonConvert.SerializeObject(modelFirmware)
                 });
@@ -291,7 +292,7 @@ public class FirmwareController : SolsticeController
             (bool success, int statusCode, string message, Dictionary<string, string> errorList)
                 = await worker.DoWork(new
                 {
-                    Route = "DELETE /api/Firmware",
+                    Route = ManagerApi.FirmwareRemove,
                     Token = loginToken,
                     FirmwareFilename = fileName
                 });

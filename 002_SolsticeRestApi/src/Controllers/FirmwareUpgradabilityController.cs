@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers;
 
@@ -50,7 +51,7 @@ public class FirmwareUpgradabilityController : SolsticeController
             (bool success, int statusCode, string message, Dictionary<string, string> errorList)
                 = await worker.DoWork(new
                 {
-                    Route = "GET /api/Firmware/Updatability",
+                    Route = ManagerApi.FirmwareUpdatability,
                     Token = loginToken
                 });
 

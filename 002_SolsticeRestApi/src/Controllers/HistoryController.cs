@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json; //to better serialize the LogQueryModel objects
 
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -55,7 +56,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "PUT /api/History",
+					command = ManagerApi.UpdateHistory,
 					loginToken = loginToken,
 					jsonObject = JsonConvert.SerializeObject(logQueryModel)      //must be handled differently as it is an object
 				};

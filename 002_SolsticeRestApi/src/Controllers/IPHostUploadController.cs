@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -63,7 +64,7 @@ namespace SolsticeRestApi.Controllers
 
                 // deviceType may be null. The tuple is serialized as {Item1: deviceType, Item2:
                 // lines}.
-                return SendRequest(sessionId, "POST /api/IPHostUpload/ValidateCSV",(deviceType, modelCSV));
+                return SendRequest(sessionId, ManagerApi.IPHostUpload,(deviceType, modelCSV));
             }
 
             catch (Exception e)

@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -148,7 +149,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "POST /api/Label",
+					command = ManagerApi.PostLabel,
 					loginToken = loginToken,
 					jsonObject = JsonConvert.SerializeObject(labelModelData)
 				};
@@ -179,7 +180,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "GET /api/Label/id",
+					command = ManagerApi.GetLabel,
 					loginToken = loginToken,
 					labelId = labelId
 				};
@@ -210,7 +211,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "PUT /api/Label",
+					command = ManagerApi.PutLabel,
 					loginToken = loginToken,
 					jsonObject = JsonConvert.SerializeObject(updateLabelModel)
 				};
@@ -241,7 +242,7 @@ namespace SolsticeRestApi.Controllers
 				// Package data for manager
 				var requestWorkPackage = new
 				{
-					command = "DELETE /api/Label/id",
+					command = ManagerApi.DeleteLabel,
 					loginToken = loginToken,
 					labelId = labelId
 				};

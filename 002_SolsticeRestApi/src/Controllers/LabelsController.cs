@@ -86,7 +86,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 var worker = new ManagerWorker();
-                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid>("GET /api/Labels", loginToken));
+                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid>(ManagerApi.GetLabels, loginToken));
                 return (status == 200, status, data, errors);
             }
             catch (Exception) { }
@@ -101,7 +101,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 var worker = new ManagerWorker();
-                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid, string>("DELETE /api/Labels", loginToken, JsonConvert.SerializeObject(deleteLabelsCollection)));
+                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.DeleteLabels, loginToken, JsonConvert.SerializeObject(deleteLabelsCollection)));
                 return (status == 200, status, data, errors);
             }
             catch (Exception) { }

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using Solstice.Common.Models;
 using MelnoNia.Framework.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -44,7 +45,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The manager keys on the literal command text, placeholder included. Changing the
                 // route attribute does not change this string.
-                var managerApi = new Tuple<string, Guid, string, string>("POST /api/Devices/Launch/{id}", guidResult, id, JsonConvert.SerializeObject(launchRequest));
+                var managerApi = new Tuple<string, Guid, string, string>(ManagerApi.PostLaunchRequest, guidResult, id, JsonConvert.SerializeObject(launchRequest));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 
@@ -84,7 +85,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The body is not null-checked here. A missing body is serialized by Newtonsoft as
                 // "null" and passed on for the manager to handle.
-                var managerApi = new Tuple<string, Guid, string, string>("POST /api/Devices/Launch/Status/{id}", guidResult, id, JsonConvert.SerializeObject(credentials));
+                var managerApi = new Tuple<string, Guid, string, string>(ManagerApi.GetLaunchStatus, guidResult, id, JsonConvert.SerializeObject(credentials));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 
@@ -128,7 +129,7 @@ namespace SolsticeRestApi.Controllers
 
                 // Create and fetch use the same request model and differ only in the command text,
                 // so the manager decides the behaviour from that text alone.
-                var managerApi = new Tuple<string, Guid, string, string>("POST /api/Devices/Launch/Report/Create/{id}", guidResult, id, JsonConvert.SerializeObject(launchReportRequest));
+                var managerApi = new Tuple<string, Guid, string, string>(ManagerApi.CreateLaunchReport, guidResult, id, JsonConvert.SerializeObject(launchReportRequest));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 
@@ -171,7 +172,7 @@ namespace SolsticeRestApi.Controllers
                 }
 
                 // Same four-item shape as the create request.
-                var managerApi = new Tuple<string, Guid, string, string>("POST /api/Devices/Launch/Report/Fetch/{id}", guidResult, id, JsonConvert.SerializeObject(launchReportRequest));
+                var managerApi = new Tuple<string, Guid, string, string>(ManagerApi.FetchLaunchReport, guidResult, id, JsonConvert.SerializeObject(launchReportRequest));
 
                 var managerResult = AskManagerToDoWork(managerApi).Result;
 

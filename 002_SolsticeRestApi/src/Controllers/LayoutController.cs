@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers;
 
@@ -43,7 +44,7 @@ public class LayoutController : SolsticeController
             (
                 new
                 {
-                    Route = "GET /api/Devices/Tesira/Layout/List",
+                    Route = ManagerApi.GetTesiraLayoutsList,
                     Token = loginToken
                 }
             ).Result;
@@ -100,7 +101,7 @@ public class LayoutController : SolsticeController
             (
                 new
                 {
-                    Route = "GET /api/Devices/Tesira/Layout/Info/{id}", Token = loginToken,
+                    Route = ManagerApi.GetTesiraLayoutInfo, Token = loginToken,
                     LayoutSerialNumber = id
                 }
             ).Result;
@@ -155,7 +156,7 @@ public class LayoutController : SolsticeController
             (
                 new
                 {
-                    Route = "GET /api/Devices/Tesira/Layout/File/{id}", Token = loginToken,
+                    Route = ManagerApi.GetTesiraLayoutFile, Token = loginToken,
                     LayoutSerialNumber = id
                 }
             ).Result;
@@ -277,7 +278,7 @@ public class LayoutController : SolsticeController
             (
                 new
                 {
-                    Route = "POST /api/Devices/Tesira/Layout/Import/{id}",
+                    Route = ManagerApi.ImportTesiraLayoutFile,
                     Token = loginToken,
                     Filepath = tempLayoutFilePath,
                     Filename = layoutFilename,
@@ -349,7 +350,7 @@ public class LayoutController : SolsticeController
             (
                 new
                 {
-                    Route = "DELETE /api/Devices/Tesira/Layout/File/{id}", Token = loginToken,
+                    Route = ManagerApi.RemoveTesiraLayoutFile, Token = loginToken,
                     LayoutSerialNumber = id
                 }
             ).Result;

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using MelnoNia.Framework.Utility;
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -83,7 +84,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 var worker = new ManagerWorker();
-                (bool success, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid>("GET /api/LdapConfiguration", loginToken));
+                (bool success, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid>(ManagerApi.GetLdapConfiguration, loginToken));
                 return (status == 200, status, data, errors);
             }
             catch (Exception) { }
@@ -97,7 +98,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 var worker = new ManagerWorker();
-                (bool success, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid, string>("POST /api/LdapConfiguration", loginToken, JsonConvert.SerializeObject(ldapConfigurationData)));
+                (bool success, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.SetLdapConfiguration, loginToken, JsonConvert.SerializeObject(ldapConfigurationData)));
                 return (status == 200, status, data, errors);
             }
             catch (Exception) { }

@@ -32,7 +32,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot baseDN");
                 }
 
-                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("GET /api/Ldap", sessionIdGuid, baseDN)).Result;
+                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.GetLdapEntries, sessionIdGuid, baseDN)).Result;
                 if (success)
                 {
                     return Ok(data);
@@ -65,7 +65,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot LDAP Page Request Model");
                 }
 
-                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("POST /api/Ldap/RequestPage", sessionIdGuid, JsonConvert.SerializeObject(ldapPageRequestModel.LdapPageRequestModel))).Result;
+                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.GetLdapEntriesPaged, sessionIdGuid, JsonConvert.SerializeObject(ldapPageRequestModel.LdapPageRequestModel))).Result;
                 if (success)
                 {
                     return Ok(data);
@@ -97,7 +97,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot LDAP User Search Model");
                 }
 
-                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("POST /api/Ldap/UserSearch", sessionIdGuid, JsonConvert.SerializeObject(ldapUserSearchModelPackage.LdapUserSearchModel))).Result;
+                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.PostLdapUserSearch, sessionIdGuid, JsonConvert.SerializeObject(ldapUserSearchModelPackage.LdapUserSearchModel))).Result;
                 if (success)
                 {
                     return Ok(data);
@@ -125,7 +125,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid>("POST /api/Ldap/ClearCache", sessionIdGuid)).Result;
+                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid>(ManagerApi.PostLdapClearCache, sessionIdGuid)).Result;
                 if (success)
                 {
                     return Ok(data);
@@ -151,7 +151,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid>("GET /api/Ldap/GroupRoles", sessionIdGuid)).Result;
+                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid>(ManagerApi.GetLdapGroupRoles, sessionIdGuid)).Result;
                 if (success)
                 {
                     return Ok(data);
@@ -184,7 +184,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot LDAP Group Roles");
                 }
 
-                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("PUT /api/Ldap/GroupRoles", sessionIdGuid, JsonConvert.SerializeObject(ldapGroupRoles))).Result;
+                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.UpdateLdapGroupRoles, sessionIdGuid, JsonConvert.SerializeObject(ldapGroupRoles))).Result;
                 if (success)
                 {
                     // Success returns an empty 200 and discards the manager's data.

@@ -19,7 +19,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 // The log line runs before validation; a missing package reaches the 400 check below.
-                QuickLogger.WriteLog($"{"POST /api/Login"} ({credentials?.Credentials?.UserName}, {QuickLogger.ObscurePassword(credentials?.Credentials?.Password)})", QuickLogger.LogTag.RestApi);
+                QuickLogger.WriteLog($"{ManagerApi.Login} ({credentials?.Credentials?.UserName}, {QuickLogger.ObscurePassword(credentials?.Credentials?.Password)})", QuickLogger.LogTag.RestApi);
 
                 // An empty user name or an empty password is refused without contacting the
                 // manager.
@@ -83,7 +83,7 @@ namespace SolsticeRestApi.Controllers
         {
             try
             {
-                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, string>("POST /api/Login/SendMfaCode", JsonConvert.SerializeObject(sendMfa))).Result;
+                (bool success, int status, string data, Dictionary<string, string> errors) = AskManagerToDoWork(new RestApiRequestModel<string, string>(ManagerApi.MFASend, JsonConvert.SerializeObject(sendMfa))).Result;
                 return success ? Ok(data) : ReportFailure(errors, status, data);
             }
             catch (Exception)
@@ -97,7 +97,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 var worker = new ManagerWorker();
-                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, string>("POST /api/Login", JsonConvert.SerializeObject(model)));
+                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, string>(ManagerApi.Login, JsonConvert.SerializeObject(model)));
                 return (status == 200, status, data, errors);
             }
             catch (Exception) { }
@@ -110,7 +110,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 var worker = new ManagerWorker();
-                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, string>("POST /api/Login/LoginMfa", JsonConvert.SerializeObject(credentials.Credentials)));
+                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, string>(ManagerApi.MFALoginMfa, JsonConvert.SerializeObject(credentials.Credentials)));
                 return (status == 200, status, data, errors);
             }
             catch (Exception) { }

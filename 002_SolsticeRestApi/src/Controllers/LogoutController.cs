@@ -1,5 +1,6 @@
 using MelnoNia.Framework.Utility;
 using Microsoft.AspNetCore.Mvc;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -41,7 +42,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 var worker = new ManagerWorker();
-                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid>("GET /api/Logout", loginToken));
+                (_, var status, var data, var errors) = await worker.DoWork(new RestApiRequestModel<string, Guid>(ManagerApi.Logout, loginToken));
                 // A non-200 manager status is a failure and is passed back through ReportFailure.
                 return (status == 200, status, data, errors);
             }

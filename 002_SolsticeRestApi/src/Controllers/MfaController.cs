@@ -32,7 +32,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The password travels as a plain field of the anonymous request object, so the
                 // manager receives it as given.
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/MfaFormats/User", UserName = credentials.UserName, Password = credentials.Password }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAFormats, UserName = credentials.UserName, Password = credentials.Password }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -70,7 +70,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The parsed Guid is sent as the login token, not the raw header string, so
                 // differences in letter case in the header do not matter to the manager.
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "GET /api/Mfa/MfaFormats", LoginToken = validGuid }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAFormatsCurrent, LoginToken = validGuid }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -102,7 +102,7 @@ namespace SolsticeRestApi.Controllers
                 // The body model is sent as a JSON string inside the request object rather than as
                 // a nested object. The manager must therefore deserialize SmsData itself. A
                 // missing body is serialized as "null" rather than being rejected here.
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/EnableMfa/SMS", LoginToken = validGuid, SmsData = JsonConvert.SerializeObject(enableMfa) }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAEnableSMS, LoginToken = validGuid, SmsData = JsonConvert.SerializeObject(enableMfa) }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -127,7 +127,7 @@ namespace SolsticeRestApi.Controllers
                 if (!hasSessionId)
                     return BadRequest("forgot session cookie");
 
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/EnableMfa/Email", LoginToken = validGuid, EmailData = JsonConvert.SerializeObject(enableMfa) }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAEnableEmail, LoginToken = validGuid, EmailData = JsonConvert.SerializeObject(enableMfa) }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -158,7 +158,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The route value is sent in MfaType. The request string stays the fixed route
                 // template.
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/SetPrimaryMfa/{mfaType}", LoginToken = validGuid, MfaType = mfaType }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFASetPrimary, LoginToken = validGuid, MfaType = mfaType }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -187,7 +187,7 @@ namespace SolsticeRestApi.Controllers
                 if (!hasSessionId)
                     return BadRequest("forgot session cookie");
 
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/UserIsAuthorized", LoginToken = validGuid, LoginDevice = loginDevice }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAIsAuthorized, LoginToken = validGuid, LoginDevice = loginDevice }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -216,7 +216,7 @@ namespace SolsticeRestApi.Controllers
                 if (!hasSessionId)
                     return BadRequest("forgot session cookie");
 
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "DELETE /api/Mfa/{mfaType}", LoginToken = validGuid, MfaType = mfaType }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFARemoveMfa, LoginToken = validGuid, MfaType = mfaType }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -245,7 +245,7 @@ namespace SolsticeRestApi.Controllers
                 if (!hasSessionId)
                     return BadRequest("forgot session cookie");
 
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "DELETE /api/Mfa/RemoveMfa/{username}", LoginToken = validGuid, UserName = username }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFARemoveAll, LoginToken = validGuid, UserName = username }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -276,7 +276,7 @@ namespace SolsticeRestApi.Controllers
 
                 // Unlike the enrolment actions, the model is passed as an object, so its
                 // serialization is left to the manager call.
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/MfaVerification/{mfaCode}", LoginToken = validGuid, Verification = model }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAVerification, LoginToken = validGuid, Verification = model }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -301,7 +301,7 @@ namespace SolsticeRestApi.Controllers
                 if (!hasSessionId)
                     return BadRequest("forgot session cookie");
 
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "GET /api/Mfa/MfaGlobal", LoginToken = validGuid }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAGetGlobal, LoginToken = validGuid }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -328,7 +328,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The global policy is sent as a JSON string in MfaGlobal, the same way as the
                 // enrolment data.
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/MfaGlobal", LoginToken = validGuid, MfaGlobal = JsonConvert.SerializeObject(mfaGlobal) }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFASetGlobal, LoginToken = validGuid, MfaGlobal = JsonConvert.SerializeObject(mfaGlobal) }).Result;
                 if (success)
                 {
                     return Ok(content);
@@ -360,7 +360,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The request string names MfaVerification/User, not this action's
                 // Verification/User route. The manager dispatches on this string.
-                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = "POST /api/Mfa/MfaVerification/User", Credentials = JsonConvert.SerializeObject(verification) }).Result;
+                var (success, httpCode, content, errors) = AskManagerToDoWork(new { Request = ManagerApi.MFAVerificationUser, Credentials = JsonConvert.SerializeObject(verification) }).Result;
                 if (success)
                 {
                     return Ok(content);

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -72,7 +73,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 ManagerWorker manager = new();
-                var work = await manager.DoWork(new { Request = "GET /api/Notifications", LoginToken = loginToken });
+                var work = await manager.DoWork(new { Request = ManagerApi.GetNotifications, LoginToken = loginToken });
                 // Success means exactly 200. Any other code, including 201 or 204, goes to
                 // ReportFailure with the manager's content.
                 return (work.Code == 200, work.Code, work.Response, work.Values);
@@ -90,7 +91,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 ManagerWorker manager = new();
-                var work = await manager.DoWork(new { Request = "DELETE /api/Notifications", LoginToken = loginToken, NotificationIDs = JsonConvert.SerializeObject(notificationIDs) });
+                var work = await manager.DoWork(new { Request = ManagerApi.DeleteNotifications, LoginToken = loginToken, NotificationIDs = JsonConvert.SerializeObject(notificationIDs) });
                 return (work.Code == 200, work.Code, work.Response, work.Values);
             }
             catch (Exception)

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -71,7 +72,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 ManagerWorker manager = new();
-                var work = await manager.DoWork(new { Request = "GET /api/RoleAlias", LoginToken = loginToken });
+                var work = await manager.DoWork(new { Request = ManagerApi.GetRoleAliases, LoginToken = loginToken });
                 // The manager's status code and errors are returned unchanged, so ReportFailure
                 // can pass them on.
                 return (work.Code == 200, work.Code, work.Response, work.Values);
@@ -91,7 +92,7 @@ namespace SolsticeRestApi.Controllers
             try
             {
                 ManagerWorker manager = new();
-                var work = await manager.DoWork(new { Request = "PUT /api/RoleAlias", LoginToken = loginToken, RoleAliases = JsonConvert.SerializeObject(roleAliasCollection) });
+                var work = await manager.DoWork(new { Request = ManagerApi.UpdateRoleAliases, LoginToken = loginToken, RoleAliases = JsonConvert.SerializeObject(roleAliasCollection) });
                 return (work.Code == 200, work.Code, work.Response, work.Values);
             }
             catch (Exception)

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Mvc;
 using SolsticeRestApi.Models;
 using System.Net;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -22,19 +23,19 @@ namespace SolsticeRestApi.Controllers
         public IActionResult GetEventList([FromHeader(Name = "SessionId")] string sessionId)
         {
             // The final true is passed only on the list requests, which send no payload.
-            return SendRequest(sessionId, "GET /api/Scheduler", null, true);
+            return SendRequest(sessionId, ManagerApi.GetScheduleEvents, null, true);
         }
 
         [HttpPut("Disable")]
         public IActionResult DisableEvents([FromHeader(Name = "SessionId")] string sessionId, [FromBody] EventsModel events)
         {
-            return SendRequest(sessionId, "PUT /api/Scheduler/Disable", events);
+            return SendRequest(sessionId, ManagerApi.DisableScheduleEvents, events);
         }
 
         [HttpPut("Enable")]
         public IActionResult EnableEvents([FromHeader(Name = "SessionId")] string sessionId, [FromBody] EventsModel events)
         {
-            return SendRequest(sessionId, "PUT /api/Scheduler/Enable", events);
+            return SendRequest(sessionId, ManagerApi.EnableScheduleEvents, events);
         }
 
         [HttpGet("{id}")]
@@ -42,19 +43,19 @@ namespace SolsticeRestApi.Controllers
         {
             // The route text carries the literal word "id"; the actual identifier travels as the
             // payload.
-            return SendRequest(sessionId, "GET /api/Scheduler/id", id);
+            return SendRequest(sessionId, ManagerApi.GetScheduleEventData, id);
         }
 
         [HttpGet("Extended/{id}")]
         public IActionResult GetEventExtendedData([FromHeader(Name = "SessionId")] string sessionId, string id)
         {
-            return SendRequest(sessionId, "GET /api/Scheduler/Extended/id", id);
+            return SendRequest(sessionId, ManagerApi.GetScheduleEventExtended, id);
         }
 
         [HttpDelete]
         public IActionResult DeleteEvents([FromHeader(Name = "SessionId")] string sessionId, [FromBody] EventsModel events)
         {
-            return SendRequest(sessionId, "DELETE /api/Scheduler", events);
+            return SendRequest(sessionId, ManagerApi.DeleteScheduleEvents, events);
         }
 
         [HttpPost("Tesira/Preset")]
@@ -62,25 +63,25 @@ namespace SolsticeRestApi.Controllers
         {
             // A missing body reaches SendRequest as a null payload rather than being rejected
             // here.
-            return SendRequest(sessionId, "POST /api/Scheduler/Tesira/Preset", eventInfo?.EventInfo);
+            return SendRequest(sessionId, ManagerApi.SchedulePreset, eventInfo?.EventInfo);
         }
 
         [HttpPost("Tesira/Reboot")]
         public IActionResult CreateTesiraRebootEvent([FromHeader(Name = "SessionId")] string sessionId, [FromBody] Models.TesiraDeviceListEventPackage eventInfo)
         {
-            return SendRequest(sessionId, "POST /api/Scheduler/Tesira/Reboot", eventInfo?.EventInfo);
+            return SendRequest(sessionId, ManagerApi.ScheduleReboot, eventInfo?.EventInfo);
         }
 
         [HttpPost("Tesira/Firmware")]
         public IActionResult CreateTesiraFirmwareEvent([FromHeader(Name = "SessionId")] string sessionId, [FromBody] Models.TesiraFirmareEventPackage eventInfo)
         {
-            return SendRequest(sessionId, "POST /api/Scheduler/Tesira/Firmware", eventInfo?.EventInfo);
+            return SendRequest(sessionId, ManagerApi.ScheduleFirmwareUpdate, eventInfo?.EventInfo);
         }
 
         [HttpPost("Devio/AutoSetup")]
         public IActionResult CreateAutoSetupEvent([FromHeader(Name = "SessionId")] string sessionId, [FromBody] Models.DeviceListEventPackage eventInfo)
         {
-            return SendRequest(sessionId, "POST /api/Scheduler/Devio/AutoSetup", eventInfo?.EventInfo);
+            return SendRequest(sessionId, ManagerApi.DevioScheduleAutoSetup, eventInfo?.EventInfo);
         }
         /// <summary>
         /// Devio reboot shares the package type of auto-setup; only the request string tells the
@@ -89,19 +90,19 @@ namespace SolsticeRestApi.Controllers
         [HttpPost("Devio/Reboot")]
         public IActionResult CreateDevioRebootEvent([FromHeader(Name = "SessionId")] string sessionId, [FromBody] Models.DeviceListEventPackage eventInfo)
         {
-            return SendRequest(sessionId, "POST /api/Scheduler/Devio/Reboot", eventInfo?.EventInfo);
+            return SendRequest(sessionId, ManagerApi.DevioScheduleReboot, eventInfo?.EventInfo);
         }
 
         [HttpPost("Devio/Firmware")]
         public IActionResult CreateDevioFirmwareEvent([FromHeader(Name = "SessionId")] string sessionId, [FromBody] Models.DevioFirmwareEventPackage eventInfo)
         {
-            return SendRequest(sessionId, "POST /api/Scheduler/Devio/Firmware", eventInfo?.EventInfo);
+            return SendRequest(sessionId, ManagerApi.DevioScheduleFirmwareUpdate, eventInfo?.EventInfo);
         }
 
         [HttpPost("Atom/Firmware")]
         public IActionResult CreateAtomFirmwareEvent([FromHeader(Name = "SessionId")] string sessionId, [FromBody] Models.AtomFirmwareEventPackage eventInfo)
         {
-            return SendRequest(sessionId, "POST /api/Scheduler/Atom/Firmware", eventInfo?.EventInfo);
+            return SendRequest(sessionId, ManagerApi.AtomScheduleFirmwareUpdate, eventInfo?.EventInfo);
         }
 
         /// <summary>
@@ -116,7 +117,7 @@ namespace SolsticeRestApi.Controllers
         {
             // This route text ends with a slash, unlike the other GET strings, and must stay as
             // the manager expects it.
-            return SendRequest(sessionId, "GET /api/Scheduler/Actions/", null, true);
+            return SendRequest(sessionId, ManagerApi.GenericGetSchedulerActions, null, true);
         }
 
         /// <summary>
@@ -163,7 +164,7 @@ namespace SolsticeRestApi.Controllers
             {
                 // The message string is the key the manager dispatches on, so it must match the
                 // manager's route text exactly, including the trailing slash.
-                var msg = "PUT /api/Scheduler/Action/";
+                var msg = ManagerApi.GenericPutSchedulerAction;
                 var (success, code, message, errors) = await new ManagerWorker().DoWork(new RestApiRequestModel<string, Guid, string>(msg, loginToken, Newtonsoft.Json.JsonConvert.SerializeObject(data)));
                 // Only an exact 200 from the manager counts as success; any other code, even
                 // another 2xx, is passed to ReportFailure with the manager's message and errors.
@@ -187,7 +188,7 @@ namespace SolsticeRestApi.Controllers
         [HttpGet("/api/Scheduler/Extended")]
         public IActionResult GetEvents([FromHeader(Name = "SessionId")] string sessionId)
         {
-            return SendRequest(sessionId, "GET /api/Scheduler/Extended", null, true);
+            return SendRequest(sessionId, ManagerApi.GetScheduleEventsExtended, null, true);
         }
     }
 }

@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -43,7 +44,7 @@ namespace SolsticeRestApi.Controllers
                 // The operation text is the only thing that tells the manager which piece of work
                 // to run. It must match the method and path exactly, so renaming a route without
                 // changing this string leaves the two out of step.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/Updates", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetUpdate, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -80,7 +81,7 @@ namespace SolsticeRestApi.Controllers
 
                 // Only the inner Settings object is serialized, not the whole package. It travels
                 // to the manager as a JSON string under the "settings" property name.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/Updates", loginToken, settings = JsonConvert.SerializeObject(settings.Settings) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutUpdates, loginToken, settings = JsonConvert.SerializeObject(settings.Settings) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -107,7 +108,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/TimeZone", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetTimeZoneSettings, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -136,7 +137,7 @@ namespace SolsticeRestApi.Controllers
 
                 // TimeZones (plural) is a separate operation from TimeZone. It sends only the
                 // login token.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/TimeZones", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetTimeZones, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -169,7 +170,7 @@ namespace SolsticeRestApi.Controllers
                 
                 // The payload key is "settings" here, as for Updates, Notifications, SMTP and the
                 // alert routes. Network and the gateway routes use their own key names.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/TimeZone", loginToken, settings = JsonConvert.SerializeObject(timeZoneSettings.TimeZoneSettings) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.SetTimeZoneSettings, loginToken, settings = JsonConvert.SerializeObject(timeZoneSettings.TimeZoneSettings) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -196,7 +197,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/Notifications", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetNotificationsSettings, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -228,7 +229,7 @@ namespace SolsticeRestApi.Controllers
                 }
                 
                 // Only NotificationsSettings is forwarded, and the package wrapper is dropped.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/Notifications", loginToken, settings = JsonConvert.SerializeObject(notificationSettings.NotificationsSettings) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutNotificationsSettings, loginToken, settings = JsonConvert.SerializeObject(notificationSettings.NotificationsSettings) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -258,7 +259,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/Network", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetNetworkOptions, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -291,7 +292,7 @@ namespace SolsticeRestApi.Controllers
                 
                 // The key is "networkOptions", not "settings". The manager reads this operation's
                 // payload under that name.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/Network", loginToken, networkOptions = JsonConvert.SerializeObject(networkOptions.NetworkOptions) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.SetNetworkOptions, loginToken, networkOptions = JsonConvert.SerializeObject(networkOptions.NetworkOptions) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -322,7 +323,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/GatewayCloud", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetGatewayCloudSettings, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -354,7 +355,7 @@ namespace SolsticeRestApi.Controllers
                 }
 
                 // The key is "gatewaySettings". The GatewayIIS PUT below uses the same key.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/GatewayCloud", loginToken, gatewaySettings = JsonConvert.SerializeObject(gatewaySettings.Settings) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.SetGatewayCloudSettings, loginToken, gatewaySettings = JsonConvert.SerializeObject(gatewaySettings.Settings) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -381,7 +382,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/GatewayIIS", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetGatewayIISSettings, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -481,7 +482,7 @@ namespace SolsticeRestApi.Controllers
 
                 // Only the path of the saved certificate is passed on, not its bytes. The manager
                 // must be able to read that path on this machine.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/GatewayIIS", loginToken, gatewaySettings = JsonConvert.SerializeObject(gatewaySettings.Settings) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.SetGatewayIISSettings, loginToken, gatewaySettings = JsonConvert.SerializeObject(gatewaySettings.Settings) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -512,7 +513,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot settings");
                 }
 
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/SMTP", loginToken, settings = JsonConvert.SerializeObject(smtpSettings.Settings) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutSMTPSettings, loginToken, settings = JsonConvert.SerializeObject(smtpSettings.Settings) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -539,7 +540,7 @@ namespace SolsticeRestApi.Controllers
                     return BadRequest("forgot session cookie");
                 }
 
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/SMTP", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetSMTPSettings, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -578,7 +579,7 @@ namespace SolsticeRestApi.Controllers
 
                 // Only the body type differs from the extended route. The operation string is "PUT
                 // /api/Settings/AlertEmail" in both.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/AlertEmail", loginToken, settings = JsonConvert.SerializeObject(emailSettings.Settings), ApiVersion }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutAlertEmailSettings, loginToken, settings = JsonConvert.SerializeObject(emailSettings.Settings), ApiVersion }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -615,7 +616,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The same operation string as the legacy route is deliberate. The V2 package's
                 // Settings are serialized under the same "settings" key.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/AlertEmail", loginToken, settings = JsonConvert.SerializeObject(emailSettings.Settings), ApiVersion }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutAlertEmailSettings, loginToken, settings = JsonConvert.SerializeObject(emailSettings.Settings), ApiVersion }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -644,7 +645,7 @@ namespace SolsticeRestApi.Controllers
 
                 // ApiVersion is sent on this read as well, so the manager receives it with the
                 // request.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/AlertEmail", loginToken, ApiVersion }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetAlertEmailSettings, loginToken, ApiVersion }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -681,7 +682,7 @@ namespace SolsticeRestApi.Controllers
                 }
 
                 // ApiVersion is included, as on the email alert routes.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/AlertSMS", loginToken, settings = JsonConvert.SerializeObject(smsSettings.Settings), ApiVersion }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutAlertSMSSettings, loginToken, settings = JsonConvert.SerializeObject(smsSettings.Settings), ApiVersion }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -714,7 +715,7 @@ namespace SolsticeRestApi.Controllers
 
                 // This is the same operation string as the obsolete AlertSMS route, carrying the
                 // V2 package's Settings.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/AlertSMS", loginToken, settings = JsonConvert.SerializeObject(smsSettings.Settings), ApiVersion }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutAlertSMSSettings, loginToken, settings = JsonConvert.SerializeObject(smsSettings.Settings), ApiVersion }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -742,7 +743,7 @@ namespace SolsticeRestApi.Controllers
                 }
 
                 // The read sends ApiVersion, the same as the alert email read.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/AlertSMS", loginToken, ApiVersion }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetAlertSMSSettings, loginToken, ApiVersion }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -775,7 +776,7 @@ namespace SolsticeRestApi.Controllers
 
                 // The Gateways collection is serialized under "settings". Whether an empty list is
                 // accepted depends on the manager.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "PUT /api/Settings/SMSGateways", loginToken, settings = JsonConvert.SerializeObject(smsGatewaysSettings.Gateways) }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.PutSMSGateways, loginToken, settings = JsonConvert.SerializeObject(smsGatewaysSettings.Gateways) }).Result;
                 if (success)
                 {
                     return Ok(resultString);
@@ -803,7 +804,7 @@ namespace SolsticeRestApi.Controllers
                 }
 
                 // The SMS gateway read sends only the login token, with no ApiVersion.
-                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = "GET /api/Settings/SMSGateways", loginToken }).Result;
+                var (success, resultCode, resultString, resultParams) = AskManagerToDoWork(new { operation = ManagerApi.GetSMSGateways, loginToken }).Result;
                 if (success)
                 {
                     return Ok(resultString);

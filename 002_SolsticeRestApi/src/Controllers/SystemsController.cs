@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using Solstice.Common.Models;
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -34,7 +35,7 @@ namespace SolsticeRestApi.Controllers
 					return BadRequest("forgot session cookie");
 
 				(bool requestSuccessful, int statusCode, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new RestApiRequestModel<string, Guid>("GET /api/Systems/Extended", loginIdentifier)).Result;
+					AskManagerToDoWork(new RestApiRequestModel<string, Guid>(ManagerApi.GetSystemsExtended, loginIdentifier)).Result;
 
 				// Success carries the worker's response text back as the body; any other outcome
 				// goes through ReportFailure with the worker's status code and errors.
@@ -75,7 +76,7 @@ namespace SolsticeRestApi.Controllers
 					return BadRequest("forgot system id");
 
 				(bool requestSuccessful, int statusCode, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>("GET /api/Systems/Extended/{id}", loginIdentifier, id)).Result;
+					AskManagerToDoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.GetSystemInformationExtended, loginIdentifier, id)).Result;
 
 				if (requestSuccessful)
 					return Ok(responseMessage);
@@ -125,7 +126,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool requestSuccessful, int statusCode, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new Tuple<string, Guid, string, string>("POST /api/Systems/Protect/{id}", loginIdentifier, id, JsonConvert.SerializeObject(protect))).Result;
+					AskManagerToDoWork(new Tuple<string, Guid, string, string>(ManagerApi.ProtectSystemExtended, loginIdentifier, id, JsonConvert.SerializeObject(protect))).Result;
 
 				if (requestSuccessful)
 					return Ok(responseMessage);
@@ -169,7 +170,7 @@ namespace SolsticeRestApi.Controllers
 				#endregion Validation
 
 				(bool success, int result, string responseMessage, Dictionary<string, string> errors) =
-					AskManagerToDoWork(new Tuple<string, Guid, string, string>("POST /api/Systems/Secure/{id}", loginIdentifier, secure.Secure.ToString(), id)).Result;
+					AskManagerToDoWork(new Tuple<string, Guid, string, string>(ManagerApi.SecureSystem, loginIdentifier, secure.Secure.ToString(), id)).Result;
 
 				if (success)
 					return Ok(responseMessage);

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using Solstice.Common.Models;
 using SolsticeRestApi.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -167,7 +168,7 @@ namespace SolsticeRestApi.Controllers
 		{
 			// Skips this controller's own checks; SendRequest gets the raw session header and user
 			// name.
-			return SendRequest(sessionId, "GET /api/User/Info", userName, false);
+			return SendRequest(sessionId, ManagerApi.GetUserInfo, userName, false);
 		}
 
 		/// <summary>
@@ -195,7 +196,7 @@ namespace SolsticeRestApi.Controllers
 
 				// Reuses the worker request of the obsolete GetUserInfo, so both routes behave
 				// alike once the name is taken from the body.
-				return SendRequest(sessionId, "GET /api/User/Info", userName, false);
+				return SendRequest(sessionId, ManagerApi.GetUserInfo, userName, false);
 			}
 			catch (Exception)
 			{
@@ -213,7 +214,7 @@ namespace SolsticeRestApi.Controllers
 		public IActionResult UpdatePreferences([FromHeader(Name = "SessionId")] string sessionId, [FromBody] PutUserPreferencesPackage info)
 		{
 			// A missing body makes info null, which SendRequest refuses as missing data.
-			return SendRequest(sessionId, "PUT /api/User/Info", info?.Preferences, false);
+			return SendRequest(sessionId, ManagerApi.PutUserInfo, info?.Preferences, false);
 		}
 
 		#region Private Functions
@@ -228,7 +229,7 @@ namespace SolsticeRestApi.Controllers
 			{
 				ManagerWorker managerWorker = new ManagerWorker();
 				// The model is sent as JSON text; the worker decodes it.
-				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("POST /api/User", loginToken, JsonConvert.SerializeObject(createLocalUserModel)));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.CreateUser, loginToken, JsonConvert.SerializeObject(createLocalUserModel)));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)
@@ -245,7 +246,7 @@ namespace SolsticeRestApi.Controllers
 				ManagerWorker managerWorker = new ManagerWorker();
 				// The request name keeps the literal "id"; the actual user id travels as a
 				// separate argument.
-				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("GET /api/User/id", loginToken, userId));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.GetUser, loginToken, userId));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)
@@ -259,7 +260,7 @@ namespace SolsticeRestApi.Controllers
 			try
 			{
 				ManagerWorker managerWorker = new ManagerWorker();
-				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("PUT /api/User", loginToken, JsonConvert.SerializeObject(updateLocalUserModel)));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.UpdateUser, loginToken, JsonConvert.SerializeObject(updateLocalUserModel)));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)
@@ -274,7 +275,7 @@ namespace SolsticeRestApi.Controllers
 				ManagerWorker managerWorker = new ManagerWorker();
 				// As with the get request, the literal "id" in the name is matched by the worker,
 				// with the id passed separately.
-				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>("DELETE /api/User/id", loginToken, userId));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid, string>(ManagerApi.DeleteUser, loginToken, userId));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)

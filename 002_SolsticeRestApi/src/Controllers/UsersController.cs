@@ -1,5 +1,6 @@
 using MelnoNia.Framework.Utility;
 using Microsoft.AspNetCore.Mvc;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -52,7 +53,7 @@ namespace SolsticeRestApi.Controllers
 			try
 			{
 				ManagerWorker managerWorker = new ManagerWorker();
-				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid>("GET /api/Users", loginToken));
+				var response = await managerWorker.DoWork(new RestApiRequestModel<string, Guid>(ManagerApi.GetUsers, loginToken));
 				return new(response.Item2 == 200, response.Item2, response.Item3, response.Item4);
 			}
 			catch (Exception)

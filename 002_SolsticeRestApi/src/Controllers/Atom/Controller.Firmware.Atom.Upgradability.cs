@@ -12,7 +12,7 @@ namespace SolsticeRestApi.Controllers.Atom
         public IActionResult Get([FromHeader(Name = "SessionId")] string sessionId)
         {
             // Same call shape as the Atom list request, including the trailing true flag.
-            return SendRequest(sessionId, "GET /api/Firmware/Atom/Updatability", null, true);
+            return SendRequest(sessionId, ManagerApi.AtomFirmwareUpdatability, null, true);
         }
     }
 }

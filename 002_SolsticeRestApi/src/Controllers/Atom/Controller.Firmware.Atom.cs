@@ -14,20 +14,20 @@ namespace SolsticeRestApi.Controllers.Atom
         {
             // The final true argument differs from the update and delete calls; its effect is
             // decided inside SendRequest.
-            return SendRequest(sessionId, "GET /api/Firmware/Atom", null, true);
+            return SendRequest(sessionId, ManagerApi.AtomFirmwareUpdates, null, true);
         }
 
         [HttpPut]
         public IActionResult Update([FromHeader(Name = "SessionId")] string sessionId, [FromBody] AtomFirmwareUpdatePackage data)
         {
             // Sends the inner update model, or null when the body is missing.
-            return SendRequest(sessionId, "PUT /api/Firmware/Atom", data?.FirmwareUpdate);
+            return SendRequest(sessionId, ManagerApi.AtomFirmwareUpdate, data?.FirmwareUpdate);
         }
 
         [HttpDelete]
         public IActionResult Remove([FromHeader(Name = "SessionId")] string sessionId, [FromBody] FirmwareRemovePackage data)
         {
-            return SendRequest(sessionId, "DELETE /api/Firmware/Atom", data?.FirmwareRemove);
+            return SendRequest(sessionId, ManagerApi.AtomFirmwareRemove, data?.FirmwareRemove);
         }
 
         [HttpPost]
@@ -86,7 +86,7 @@ namespace SolsticeRestApi.Controllers.Atom
             {
                 var manager = new ManagerWorker();
 
-                var (_, code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Atom", loginToken, filePath, fileName));
+                var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.AtomFirmwareImport, loginToken, filePath, fileName));
 
                 return new ManagerDoWorkResult() { Succeeded = (code == StatusCodes.Status200OK), Code = code, Data = data, Values = values };
             }

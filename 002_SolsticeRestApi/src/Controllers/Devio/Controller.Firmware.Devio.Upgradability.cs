@@ -39,7 +39,7 @@ namespace SolsticeRestApi.Controllers.Devio
             {
                 var manager = new ManagerWorker();
 
-                var (_, code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Devio/Updatability", loginToken));
+                var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.DevioFirmwareUpdatability, loginToken));
 
                 // Only an exact 200 is treated as success.
                 return (code == StatusCodes.Status200OK, code, data, values);

@@ -4,6 +4,7 @@ using SolsticeRestApi.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers.Devio;
 
@@ -139,7 +140,7 @@ public class FirmwareController : SolsticeController
         {
             var manager = new ManagerWorker();
 
-            var (_, code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Devio", loginToken));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.DevioFirmwareUpdates, loginToken));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
@@ -157,7 +158,7 @@ public class FirmwareController : SolsticeController
         {
             var manager = new ManagerWorker();
 
-            var (_, code, data, values) = await manager.DoWork(GetWorkModel("PUT /api/Firmware/Devio", loginToken, JsonConvert.SerializeObject(model)));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.DevioFirmwareUpdate, loginToken, JsonConvert.SerializeObject(model)));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
@@ -175,7 +176,7 @@ public class FirmwareController : SolsticeController
         {
             var manager = new ManagerWorker();
 
-            var (_, code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Devio", loginToken, filePath, fileName));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.DevioFirmwareImport, loginToken, filePath, fileName));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }
@@ -194,7 +195,7 @@ public class FirmwareController : SolsticeController
             var manager = new ManagerWorker();
 
             // The file name is sent as the payload string itself, not wrapped in JSON.
-            var (_, code, data, values) = await manager.DoWork(GetWorkModel("DELETE /api/Firmware/Devio", loginToken, fileName));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.DevioFirmwareRemove, loginToken, fileName));
 
             return new ManagerDoWorkResult(code == StatusCodes.Status200OK, code, data, values);
         }

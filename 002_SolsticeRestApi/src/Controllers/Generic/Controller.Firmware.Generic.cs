@@ -1,3 +1,4 @@
+using Solstice.Common;
 namespace SolsticeRestApi.Controllers.Generic;
 
 using Microsoft.AspNetCore.Mvc;
@@ -45,7 +46,7 @@ public class FirmwareController : SolsticeController
         {
             var manager = new ManagerWorker();
 
-            var (_, code, data, values) = await manager.DoWork(GetWorkModel("GET /api/Firmware/Extended", loginToken));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.GenericFirmwareUpdates, loginToken));
 
             // Only an exact 200 counts as success; other 2xx codes from the manager are reported
             // as failures.
@@ -92,7 +93,7 @@ public class FirmwareController : SolsticeController
 
             // The model is passed to the manager as a JSON string, so its property names form part
             // of the manager contract.
-            var (_, code, data, values) = await manager.DoWork(GetWorkModel("PUT /api/Firmware/Extended/", loginToken, JsonConvert.SerializeObject(Upgrades)));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.GenericFirmwareUpdate, loginToken, JsonConvert.SerializeObject(Upgrades)));
 
             return (code == StatusCodes.Status200OK, code, data, values);
         }
@@ -157,7 +158,7 @@ public class FirmwareController : SolsticeController
         {
             var manager = new ManagerWorker();
 
-            var (_, code, data, values) = await manager.DoWork(GetWorkModel("POST /api/Firmware/Extended", loginToken, filePath, fileName));
+            var (_, code, data, values) = await manager.DoWork(GetWorkModel(ManagerApi.GenericFirmwareImport, loginToken, filePath, fileName));
 
             return new SolsticeRestApi.Models.ManagerDoWorkResult() { Succeeded = (code == StatusCodes.Status200OK), Code = code, Data = data, Values = values };
         }
@@ -174,6 +175,6 @@ public class FirmwareController : SolsticeController
     {
         // Passes the inner remove model, or null when the body is missing; SendRequest is left to
         // reject it.
-        return SendRequest(sessionId, "DELETE /api/Firmware/Extended", data?.FirmwareRemove);
+        return SendRequest(sessionId, ManagerApi.GenericFirmwareRemove, data?.FirmwareRemove);
     }
 }

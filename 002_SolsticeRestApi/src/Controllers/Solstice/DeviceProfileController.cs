@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using System;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers.Solstice
 {
@@ -39,7 +40,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                 // Only the inner DeviceProfile is sent, as a JSON string in dataString, and the
                 // package wrapper is left out. The uriPath text selects the manager's handler, so
                 // it must match the manager's entry exactly.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "POST /api/DeviceProfile", sessionId = guid, dataString = JsonConvert.SerializeObject(deviceProfile.DeviceProfile) }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.CreateDeviceProfile, sessionId = guid, dataString = JsonConvert.SerializeObject(deviceProfile.DeviceProfile) }).Result;
                 if (result)
                 {
                     // Create answers 200 with no body even when the manager returned a payload.
@@ -78,7 +79,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                 }
 
                 // The id goes through as raw text; this layer does not parse it as a Guid.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "GET /api/DeviceProfile/id", sessionId = guid, id = id }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.GetDeviceProfile, sessionId = guid, id = id }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -109,7 +110,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // profiletype is forwarded unvalidated; the manager decides which profile types
                 // exist.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "GET /api/DeviceProfile/New/profiletype", sessionId = guid, profiletype = profiletype }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.GetDeviceProfileNew, sessionId = guid, profiletype = profiletype }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -155,7 +156,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // The user name and password travel to the manager alongside the profile id and
                 // the device serial number.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/DeviceProfile/ApplyDeviceProfile/id/serialNumber", sessionId = guid, id = id, serialNumber = serialNumber, userName = userName, password = password }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.ApplyDeviceProfile, sessionId = guid, id = id, serialNumber = serialNumber, userName = userName, password = password }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -186,7 +187,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // Applies the profile to every device the manager associates with it; no device
                 // list is sent from here.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/DeviceProfile/ApplyProfileToDevices/id", sessionId = guid, id = id }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.ApplyProfileToDevices, sessionId = guid, id = id }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -217,7 +218,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // Uses the same payload shape as Create, so the manager tells create and update
                 // apart only by uriPath.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/DeviceProfile", sessionId = guid, dataString = JsonConvert.SerializeObject(deviceProfile.DeviceProfile) }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.UpdateDeviceProfile, sessionId = guid, dataString = JsonConvert.SerializeObject(deviceProfile.DeviceProfile) }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -246,7 +247,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                     return BadRequest("forgot device id");
                 }
 
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "DELETE /api/DeviceProfile/id", sessionId = guid, id = id }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.DeleteDeviceProfile, sessionId = guid, id = id }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -271,7 +272,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                     return BadRequest("forgot session cookie");
                 }
 
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "GET /api/DeviceProfile", sessionId = guid }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.GetDeviceProfiles, sessionId = guid }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -298,7 +299,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // The uriPath names GetMonitorDevices, while the route is SetMonitorDevices; the
                 // manager handler is chosen by uriPath.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "GET /api/DeviceProfile/GetMonitorDevices", sessionId = guid }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.GetMonitorDevices, sessionId = guid }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -330,7 +331,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // monitorDevices arrives as a single route segment and is passed to the manager as
                 // the raw string.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/DeviceProfile/SetMonitorDevices", sessionId = guid, monitorDevices = monitorDevices }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.SetMonitorDevices, sessionId = guid, monitorDevices = monitorDevices }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -356,7 +357,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                 }
 
                 // Unlike the other id routes, this one sends id without an empty check.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "GET /api/DeviceProfile/Assignments/id", sessionId = guid, id = id }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.GetProfileDeviceAssignments, sessionId = guid, id = id }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -386,7 +387,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                 }
                 // The whole assignment model is serialized, not an inner member, and is sent under
                 // the deviceProfileAssignment name.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/DeviceProfile/Assignments", sessionId = guid, deviceProfileAssignment = JsonConvert.SerializeObject(deviceProfileAssignment) }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.UpdateProfileDeviceAssignment, sessionId = guid, deviceProfileAssignment = JsonConvert.SerializeObject(deviceProfileAssignment) }).Result;
 
                 if (result)
                 {
@@ -418,7 +419,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // Clears the assignments for the given id; the profile itself is removed through
                 // DELETE api/DeviceProfile/{id}.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "DELETE /api/DeviceProfile/Assignments/id", sessionId = guid, id = id }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.ClearProfileDeviceAssignments, sessionId = guid, id = id }).Result;
                 if (result)
                 {
                     return Ok(payload);

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
 using System;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers.Solstice
 {
@@ -22,7 +23,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                 {
                     return BadRequest("forgot session cookie");
                 }
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "GET /api/FaultProfile/GetFaults", sessionId = guid }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.GetFaults, sessionId = guid }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -52,7 +53,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                 }
                 // The uriPath omits the GetFaultProfile segment of the route, so the manager
                 // matches on this exact text.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "GET /api/FaultProfile/faultKey", sessionId = guid, faultKey = faultKey }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.GetFaultProfile, sessionId = guid, faultKey = faultKey }).Result;
                 if (result)
                 {
                     return Ok(payload);
@@ -83,7 +84,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // The entire put model is serialized as JSON under faultProfile; success returns
                 // 200 with no body.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/FaultProfile", sessionId = guid, faultProfile = JsonConvert.SerializeObject(faultProfile) }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.UpdateFaultProfiles, sessionId = guid, faultProfile = JsonConvert.SerializeObject(faultProfile) }).Result;
                 if (result)
                 {
                     return Ok();
@@ -113,7 +114,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                 }
 
                 // Cloning is a PUT with a JSON body; the manager's payload is dropped on success.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/FaultProfile/CloneFaultProfile", sessionId = guid, cloneProfile = JsonConvert.SerializeObject(cloneProfile) }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.CloneFaultProfile, sessionId = guid, cloneProfile = JsonConvert.SerializeObject(cloneProfile) }).Result;
                 if (result)
                 {
                     return Ok();
@@ -144,7 +145,7 @@ namespace SolsticeRestApi.Controllers.Solstice
 
                 // Deletion is done through PUT so that the set of profiles can travel in the body,
                 // which is sent as JSON under faultProfile.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "PUT /api/FaultProfile/DeleteFaultProfiles", sessionId = guid, faultProfile = JsonConvert.SerializeObject(faultProfile) }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.DeleteFaultProfiles, sessionId = guid, faultProfile = JsonConvert.SerializeObject(faultProfile) }).Result;
                 if (result)
                 {
                     return Ok();
@@ -169,7 +170,7 @@ namespace SolsticeRestApi.Controllers.Solstice
                     return BadRequest("forgot session cookie");
                 }
                 // Resets faults for the whole session scope; no key narrows it.
-                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = "DELETE /api/FaultProfile/ResetFaults", sessionId = guid }).Result;
+                var (result, statusCode, payload, properties) = AskManagerToDoWork(new { uriPath = ManagerApi.ResetFaults, sessionId = guid }).Result;
                 if (result)
                 {
                     return Ok(payload);

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers.Solstice
 {
@@ -43,7 +44,7 @@ namespace SolsticeRestApi.Controllers.Solstice
             try
             {
                 ManagerWorker managerWorker = new ManagerWorker();
-                (bool Result, int StatusCode, string Payload, Dictionary<string, string> Properties) result = await managerWorker.DoWork(new { uriPath = "GET /api/IsAlive" });
+                (bool Result, int StatusCode, string Payload, Dictionary<string, string> Properties) result = await managerWorker.DoWork(new { uriPath = ManagerApi.IsAlive });
                 // Beating is the manager's own result flag, so a manager that answers with failure
                 // also counts as not beating.
                 heartbeat.Beating = result.Result;
