@@ -1,4 +1,3 @@
-using Solstice.Common;
 namespace SolsticeRestApi.Controllers
 {
     using MelnoNia.DataModels;

@@ -1,4 +1,3 @@
-using Solstice.Common;
 namespace SolsticeRestApi.Controllers
 {
     using Microsoft.AspNetCore.Mvc;

@@ -33,7 +33,7 @@ namespace SolsticeRestApi.Controllers
                 {
                     return Ok(data);
                 }
-                else if (status == 462)
+                else if (status == MfaCommonUtility.ISANMFAUSER)
                 {
                     return StatusCode(status, data);
                 }

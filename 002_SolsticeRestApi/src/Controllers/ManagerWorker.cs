@@ -38,16 +38,16 @@ namespace SolsticeRestApi.Controllers
         private string GetWebHostLocation()
         {
             var hostLocation = string.Empty;
-            var hostName = GetIPAddressV4(HostName);
+            var hostAddress = GetIPAddressV4(HostName);
             var wsProtocol = "WSS";
 
             if (!RunSecurely)
             {
                 wsProtocol = "WS";
             }
-            if (!string.IsNullOrEmpty(hostName) && !string.IsNullOrEmpty(HostName) && Port > 0)
+            if (!string.IsNullOrEmpty(hostAddress) && !string.IsNullOrEmpty(HostName) && Port > 0)
             {
-                hostLocation = $"{wsProtocol}://{hostName}:{Port}";
+                hostLocation = $"{wsProtocol}://{hostAddress}:{Port}";
             }
             return hostLocation;
         }
@@ -83,12 +83,12 @@ namespace SolsticeRestApi.Controllers
                     {
                         var sendJson = JsonConvert.SerializeObject(requestItem);
                         QuickLogger.LogRequest(sendJson);
-                        var getBytes = new ArraySegment<byte>(Encoding.UTF8.GetBytes(sendJson));
-                        await connectToManager.SendAsync(getBytes, WebSocketMessageType.Text, true, CancellationToken.None);
+                        var sendBytes = new ArraySegment<byte>(Encoding.UTF8.GetBytes(sendJson));
+                        await connectToManager.SendAsync(sendBytes, WebSocketMessageType.Text, true, CancellationToken.None);
 
                         var fullReceive = false;
                         var response = new ArraySegment<byte>(new byte[ResponseBufferLength]);
-                        using var buildBytes = new MemoryStream();
+                        using var replyBytes = new MemoryStream();
 
                         // Loops until EndOfMessage, collecting each chunk's bytes; the whole reply
                         // is decoded once, so a chunk boundary cannot split a UTF-8 character.
@@ -96,14 +96,14 @@ namespace SolsticeRestApi.Controllers
                         {
                             var result = await connectToManager.ReceiveAsync(response, CancellationToken.None);
                             fullReceive = result.EndOfMessage;
-                            buildBytes.Write(response.Array, 0, result.Count);
+                            replyBytes.Write(response.Array, 0, result.Count);
                         }
 
                         await connectToManager.CloseAsync(WebSocketCloseStatus.NormalClosure, "normal", CancellationToken.None);
 
                         // The reply must be a flat JSON object of string values. Nested objects
                         // make deserialization throw, which ends in the generic catch.
-                        var responseDictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(Encoding.UTF8.GetString(buildBytes.ToArray()));
+                        var responseDictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(Encoding.UTF8.GetString(replyBytes.ToArray()));
                         
                         if (responseDictionary!=null && responseDictionary.ContainsKey(CodeKeyName) && responseDictionary.ContainsKey(DataKeyName))
                         {

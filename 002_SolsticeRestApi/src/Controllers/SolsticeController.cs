@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 using MelnoNia.Framework.Models;
+using Solstice.Common;
 
 namespace SolsticeRestApi.Controllers
 {
@@ -68,11 +69,11 @@ namespace SolsticeRestApi.Controllers
                 case 503:
                     return StatusCode(503);
 
-                case 462:
-                    return StatusCode(462);
+                case MfaCommonUtility.ISANMFAUSER:
+                    return StatusCode(MfaCommonUtility.ISANMFAUSER);
 
-                case 406:
-                    return StatusCode(406);
+                case MfaCommonUtility.NOTANMFAUSER:
+                    return StatusCode(MfaCommonUtility.NOTANMFAUSER);
 
                 case 409:
                     return StatusCode(409);

@@ -15,8 +15,8 @@ namespace SolsticeRestApi.Utilities
         /// </summary>
         public static string GetReadableJson(string message)
         {
-            var tmp = JsonConvert.DeserializeObject(message);
-            return JsonConvert.SerializeObject(tmp, Formatting.Indented);
+            var parsedJson = JsonConvert.DeserializeObject(message);
+            return JsonConvert.SerializeObject(parsedJson, Formatting.Indented);
         }
 
         /// <summary>
@@ -60,8 +60,6 @@ namespace SolsticeRestApi.Utilities
                 {
                     if (property.PropertyType == typeof(string))
                     {
-                        var val = jProperty.Value;
-
                         // Non-string JSON values are stored as their JSON text, e.g. a number 5
                         // becomes "5".
                         var stringVal = jProperty.Value.ToString();

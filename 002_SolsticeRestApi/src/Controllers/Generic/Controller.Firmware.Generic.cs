@@ -1,8 +1,8 @@
-using Solstice.Common;
 namespace SolsticeRestApi.Controllers.Generic;
 
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
+using global::Solstice.Common;
 using global::Solstice.Common.Models;
 using SolsticeRestApi.Models;
 using System.Collections.Generic;
