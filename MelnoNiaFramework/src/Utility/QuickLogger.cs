@@ -1370,18 +1370,15 @@ namespace MelnoNia.Framework.Utility
 					return;
 				var dataSerializer = new MelnoNia.Framework.Data.JsonDataSerializer<T>();
 				string text = dataSerializer.Serialize(t);
-				string apdTime = string.Empty;
+				string timeSuffix = string.Empty;
 				if (appendTime)
 				{
-					// appendTime is always true inside this branch, so the format is always
-					// "_HH_mm_ss".
-					string tformat = appendTime ? "_HH_mm_ss" : string.Empty;
-					apdTime = DateTime.Now.ToString(tformat) ?? "";
+					timeSuffix = DateTime.Now.ToString("_HH_mm_ss");
 				}
 
 				// A name "x" with appendTime gives something like "File_Dump_x_14_05_09.json". A
 				// later dump with the same name replaces the file.
-				var finalFilename = "File_Dump_" + filename + apdTime + ".json";
+				var finalFilename = "File_Dump_" + filename + timeSuffix + ".json";
 				File.WriteAllText(Path.Combine(SageVueFolder, finalFilename), text);
 			}
 			catch { }
