@@ -24,6 +24,9 @@ namespace SolsticeTests
             CollectionAssert.AreEqual(new[] { "Mudd", null, "52" }, values.Select(value => value.Value).ToArray());
             Assert.IsTrue(JsonHelper.ExtractJsonToValues("{\"Note\":\" \",\"Age\":52}", out values, out errors), string.Join(";", errors));
             CollectionAssert.AreEqual(new[] { " ", "52" }, values.Select(value => value.Value).ToArray());
+            Assert.IsFalse(JsonHelper.ExtractJsonToValues("[1,2", out values, out errors, false));
+            Assert.AreEqual(1, errors.Count);
+            Assert.IsFalse(JsonHelper.ExtractKeypathFromJson("[{\"a\":5},{\"a\":6}", out _, "1", "a"));
             var culture = CultureInfo.CurrentCulture;
             try
             {

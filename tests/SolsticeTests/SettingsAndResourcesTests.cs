@@ -72,6 +72,7 @@ namespace SolsticeTests
             Assert.AreEqual("hello from a resource", ResourceHelper.GetEmbeddedResourceToString("greeting.txt", Tests, eResourceFinder.findAssembly));
             Assert.AreEqual("hello from a resource", ResourceHelper.GetEmbeddedResourceToString("GREETING.txt", Tests, eResourceFinder.findAssemblyMatch));
             Assert.AreEqual("hello from a resource", ResourceHelper.GetEmbeddedResourceToString("greeting.txt", Tests, eResourceFinder.findAny));
+            Assert.AreEqual("hello from a resource", ResourceHelper.GetEmbeddedResourceToString("Greeting.TXT", Tests, eResourceFinder.findAny));
             Assert.IsNull(ResourceHelper.GetEmbeddedResourceToString("greeting.txt", Tests, eResourceFinder.findLibrary));
             Assert.IsNull(ResourceHelper.GetEmbeddedResourceToString("missing.txt", Tests, eResourceFinder.findAny));
             var assembly = Tests;
@@ -85,6 +86,7 @@ namespace SolsticeTests
         {
             Assert.AreEqual("Welcome to the hall", ResourceHelper.GetRESXValue(Tests, "Strings", "Welcome"));
             Assert.AreEqual("Welcome to the hall", ResourceHelper.GetRESXValue(Tests.GetName().Name, "Strings.resx", "Welcome"));
+            Assert.AreEqual("Welcome to the hall", ResourceHelper.GetRESXValue(Tests.GetName().Name, "Strings.RESX", "Welcome"));
             Assert.AreEqual("Welcome to the hall", ResourceHelper.GetRESXDict(Tests, "Strings")["Welcome"]);
             Assert.IsNull(ResourceHelper.GetRESXValue(Tests, "Strings", "Missing"));
             Assert.IsNull(ResourceHelper.GetRESXValue(Tests, "NoSuchFile", "Welcome"));

@@ -233,7 +233,7 @@ namespace MelnoNia.Framework.Utility
 			}
 			else
 			{
-				JArray jsonArray = JsonConvert.DeserializeObject<JArray>(json, TextSettings);
+				JArray jsonArray = ParseArray(json);
 
 
 				// Indices become path segments as text, so {"a":[5,6]} yields ["a","0"]=5 and
@@ -259,6 +259,19 @@ namespace MelnoNia.Framework.Utility
 		/// Dates stay the text they were sent as, so no culture reformats them.
 		/// </summary>
 		private static readonly JsonSerializerSettings TextSettings = new JsonSerializerSettings { DateParseHandling = DateParseHandling.None };
+
+		/// <summary>
+		/// Parses an array as JArray.Parse does, so one that is not closed throws, but keeps dates as text.
+		/// </summary>
+		private static JArray ParseArray(string json)
+		{
+			using var reader = new JsonTextReader(new System.IO.StringReader(json)) { DateParseHandling = DateParseHandling.None };
+			JArray jsonArray = JArray.Load(reader);
+			while (reader.Read())
+			{
+			}
+			return jsonArray;
+		}
 
 		/// <summary>
 		/// A value's text: a string, object or array as it reads, and a number or bool in its JSON
@@ -384,7 +397,7 @@ namespace MelnoNia.Framework.Utility
 					{
 						if (index > -1)
 						{
-							var jsonArray = JsonConvert.DeserializeObject<JArray>(json, TextSettings);
+							var jsonArray = ParseArray(json);
 
 							if (jsonArray != null)
 							{

@@ -407,7 +407,7 @@ public static class ResourceHelper
         switch (ext)
         {
             case eResourceExtension.txt:
-                if (! resourceName.EndsWith(".json") && ! resourceName.EndsWith(".txt"))
+                if (! resourceName.EndsWith(".json", StringComparison.OrdinalIgnoreCase) && ! resourceName.EndsWith(".txt", StringComparison.OrdinalIgnoreCase))
                 {
                     throw new Exception("AdjustExtension - invalid extension on : " + resourceName);
                 }
@@ -416,14 +416,14 @@ public static class ResourceHelper
                 // Binary resources keep whatever extension they have.
                 break;
             case eResourceExtension.resx:  
-                if (resourceName.EndsWith(".resx"))
+                if (resourceName.EndsWith(".resx", StringComparison.OrdinalIgnoreCase))
                 {
                     // Length - 4 keeps the dot, so "strings.resx" becomes "strings.resources".
                     resourceName = resourceName.Substring(0, resourceName.Length - 4) + "resources";
                 }
                 // A name that gives no extension also gets ".resources", e.g. "strings" becomes
                 // "strings.resources".
-                if ((ext == eResourceExtension.resx) && (! resourceName.EndsWith(".resources")))
+                if ((ext == eResourceExtension.resx) && (! resourceName.EndsWith(".resources", StringComparison.OrdinalIgnoreCase)))
                 {
                     resourceName = resourceName + ".resources";
                 }
